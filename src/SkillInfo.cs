@@ -1,0 +1,22 @@
+using System;
+using System.Collections.Generic;
+using QuabeRex.GoogleAPI;
+
+[Serializable]
+public class SkillLevelInfo
+{
+    public int level;
+    public float damage;
+    public float duration;
+    public ulong cost;
+    public float extra;
+}
+
+/// <summary>
+/// Damage plus buffs handed to a missile; buffs start empty, never null.
+/// </summary>
+public class SkillDataItem
+{
+    public DamageData damageDate;
+    public List<Buff> buffs = new List<Buff>();
+}

@@ -1,0 +1,76 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.SceneManagement;
+
+public class UIEnd : MonoBehaviour {
+    public Text titleText;
+    public Text coinText;
+    public Text diamondText;
+    public Text weaponPieceText;
+    public Button playButton;
+    public Button shareButton;
+    public Button replayButton;
+    public Image chestImage;
+
+    public void Show()
+    {
+        UpdateUI();
+        gameObject.SetActive(true);
+    }
+
+    public void Close()
+    {
+        gameObject.SetActive(false);
+    }
+
+    /// <summary>
+    /// Reads the result of the battle that just ended from BattleController, so that battle must
+    /// not be cleared before Show.
+    /// </summary>
+    private void UpdateUI()
+    {
+        BattleController bm = BattleController.instance;
+        LangConfig langConfig = Config.Get<LangConfig>();
+        titleText.text = langConfig.Get(bm.Win ? "common.clear" : "common.fail");
+        coinText.text = "x" + Helper.formatLargeNumber(bm.BattleStats.coinCollect);
+        diamondText.text = "x" + bm.BattleStats.diamondCollect.ToString();
+        weaponPieceText.text = "x" + Helper.formatLargeNumber(bm.BattleStats.weaponPieceCollect);
+        playButton.gameObject.SetActive(bm.Win);
+        shareButton.gameObject.SetActive(bm.Win);
+        replayButton.gameObject.SetActive(!bm.Win);
+        chestImage.gameObject.SetActive(bm.BattleStatsOnTurn.chestCollect);
+    }
+
+    public void OnPlayClicked()
+    {
+        // Below the last level the next level starts right away. On the last level progress is
+        // saved one past the maximum and the player leaves the battle instead.
+        int cl = LevelController.Instance.CurrentLevel;
+        int maxl = Config.Get<LevelConfig>().GetMaxLevel();
+        if (cl < maxl)
+        {
+            BattleController.instance.ExitGame(0);
+            GameController.Instance.EnterBattle(cl + 1);
+        }
+        else
+        {
+            if (cl == maxl)
+            {
+                // Saves only on the exact last level, so a replay of a level already beyond it
+                // does not overwrite progress.
+                User.Instance.SaveGameProgress(maxl + 1, 0);
+            }
+            BattleController.instance.ExitGame(0, true);
+        }
+    }
+
+    public void OnShareClicked()
+    {
+        GameController.Share();
+    }
+
+    public void OnExitClicked()
+    {
+        BattleController.instance.ExitGame(0, true);
+    }
+}

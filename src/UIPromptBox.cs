@@ -1,0 +1,45 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+using System;
+
+public class UIPromptBox : UIBox
+{
+    public Text titleText;
+    public Text contentText;
+    public Button okButton;
+    
+
+    private Action _onClose;
+
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+    }
+
+    public void Show(string title, string content, Action onClose = null)
+    {
+        titleText.text = title;
+        contentText.text = content;
+        _onClose = onClose;
+
+        base.Show(true);
+    }
+
+    /// <summary>
+    /// Any close, not only the OK button, runs the callback once before hiding.
+    /// </summary>
+    public override void Close()
+    {
+        if (_onClose != null)
+        {
+            _onClose();
+            _onClose = null;
+        }
+
+        base.Close();
+    }
+}
