@@ -1,6 +1,5 @@
 using MTUnity.GoogleAPI;
 using System;
-using Google.GData.Client;
 using Google.GData.Spreadsheets;
 using UnityEngine;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Series;
 
 /// <summary>
 /// Base for collectable drops: fades out near the end of its lifetime, is removed on timeout, and

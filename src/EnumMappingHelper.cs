@@ -18,7 +18,7 @@ public class EnumMappingHelper {
 
 	public static SystemItemType SkillTypeLevelUpToSystemItemType(HeroSkillType type) {
 		switch (type) {
-		case HeroSkillType.BladeFury:
+		case HeroSkillType.Enrage:
 			return SystemItemType.LevelUpHeroSkillEnrage;
 		case HeroSkillType.Explosion:
 			return SystemItemType.LevelUpHeroSkillExplosion;

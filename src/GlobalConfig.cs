@@ -1,5 +1,4 @@
 using MTUnity.GoogleAPI;
-using Google.GData.Client;
 using Google.GData.Spreadsheets;
 using UnityEngine;
 

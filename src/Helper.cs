@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using Spine.Unity;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using UnityEngine.EventSystems;

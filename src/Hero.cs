@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using Spine.Unity;
 
 /// <summary>
 /// Hero and its skill components read buffs through BuffManager, so the attribute keeps one on the

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Google.GData.Client;
 using Google.GData.Spreadsheets;
 using MTUnity.GoogleAPI;
 using MTUnity;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using MTUnity.GoogleAPI;
-using Google.GData.Client;
 using Google.GData.Spreadsheets;
 using UnityEngine;
 

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using QuabeRex.GoogleAPI;
+using MTUnity.GoogleAPI;
 
 [Serializable]
 public class SkillLevelInfo

@@ -1,5 +1,4 @@
 using UnityEngine;
-using LtGUI;
 using System;
 
 [System.Serializable]

@@ -25,7 +25,13 @@ public enum SystemItemType {
 	LevelUpHeroSkillExplosion,
 	LevelUpHeroSkillFreeze,
 	LevelUpHeroSkillHolyShield,
-	LevelUpHeroSkillBlackHole
+	LevelUpHeroSkillBlackHole,
+
+	WeaponPiece,
+	Pack,
+	OpenBoxDiamond,
+	Resurrect,
+	Heart = Life
 }
 
 [Serializable]

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Spine.Unity;
 
 [RequireComponent(typeof(BuffManager))]
 public class Tower : MonoBehaviour

@@ -1,6 +1,5 @@
 using System;
-using QuabeRex.GoogleAPI;
-using RuntimeConfig;
+using MTUnity.GoogleAPI;
 
 public class TowerConfig : AllyConfig 
 {

@@ -38,8 +38,8 @@ public class UIBinding : MonoBehaviour
         //若属性是diamond或weaponPieces类型,则格式化为大数字字符串并显示
         if (property == UIDataProp.Diamond || property == UIDataProp.WeaponPieces)
         {
-            // The unboxing cast requires these two properties to hold ulong values.
-            return Helper.formatLargeNumber((ulong)value);
+            // Diamond is an int and WeaponPieces a ulong, so the value is converted, not unboxed.
+            return Helper.formatLargeNumber(System.Convert.ToUInt64(value));
         }
         
         return value.ToString();

@@ -11,6 +11,13 @@ public enum UIDataProp {
     HeroXP,
     HeroLevel,
     ChestCount,
+    WeaponPieces,
+    CurrentWeaponType,
+    DailyDiamond,
+    Bgm,
+    HeroSkillLevel,
+    TowerLevel,
+    FairyLevel,
 }
     
 /// <summary>

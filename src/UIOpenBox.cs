@@ -10,6 +10,7 @@ public class UIOpenBox : UIBox ,MTAdManagerRewardListener
 	public GameObject normalButton;
 	public GameObject diamondButton;
 	public GameObject adsButton;
+	public float awardDelayTime = 1.0f;
 
 	private TreasureChest _chest;
 	private int _diamondCost;

@@ -138,7 +138,7 @@ public class UISkillLevelup : MonoBehaviour
         {
             return GetPercentText(info.damage) + " Damage / " + GetDurationText(info.duration);
         }
-        else if (type == HeroSkillType.Haste)
+        else if (type == HeroSkillType.Enrage)
         {
             return GetPercentText(info.damage) + " Damage / " + GetPercentText(info.extra) + " Speed / " + GetDurationText(info.duration);
         }

@@ -1,0 +1,59 @@
+// Stand-in for UnityEngine.Component and UnityEngine.Behaviour: what is attached to a GameObject,
+// and the kind of it that can be enabled and disabled.
+using System;
+
+namespace UnityEngine {
+
+	public class Component : Object {
+		[NonSerialized] internal GameObject _gameObject;
+
+		public GameObject gameObject { get { return _gameObject; } }
+		public Transform transform { get { return _gameObject.transform; } }
+
+		public override string name {
+			get { return _gameObject.name; }
+			set { _gameObject.name = value; }
+		}
+
+		public string tag {
+			get { return _gameObject.tag; }
+			set { _gameObject.tag = value; }
+		}
+
+		public bool CompareTag(string tag) { return _gameObject.CompareTag(tag); }
+
+		public Component GetComponent(Type type) { return _gameObject.GetComponent(type); }
+		public T GetComponent<T>() { return _gameObject.GetComponent<T>(); }
+		public T[] GetComponents<T>() { return _gameObject.GetComponents<T>(); }
+		public T GetComponentInChildren<T>(bool includeInactive = false) { return _gameObject.GetComponentInChildren<T>(includeInactive); }
+		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return _gameObject.GetComponentsInChildren<T>(includeInactive); }
+		public T GetComponentInParent<T>() { return _gameObject.GetComponentInParent<T>(); }
+
+		public void SendMessage(string methodName) { _gameObject.SendMessage(methodName); }
+		public void SendMessage(string methodName, object value) { _gameObject.SendMessage(methodName, value); }
+		public void SendMessage(string methodName, object value, SendMessageOptions options) { _gameObject.SendMessage(methodName, value, options); }
+	}
+
+	public class Behaviour : Component {
+		[SerializeField] bool m_Enabled = true;
+
+		public bool enabled {
+			get { return m_Enabled; }
+			set {
+				if (m_Enabled != value) {
+					m_Enabled = value;
+					if (this is MonoBehaviour) {
+						Engine.Refresh((MonoBehaviour)this);
+					}
+				}
+			}
+		}
+
+		public bool isActiveAndEnabled { get { return m_Enabled && _gameObject.activeInHierarchy; } }
+	}
+
+	public enum SendMessageOptions {
+		RequireReceiver,
+		DontRequireReceiver
+	}
+}

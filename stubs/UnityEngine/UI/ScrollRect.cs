@@ -1,0 +1,52 @@
+// Stands in for UnityEngine.UI.ScrollRect: moves its content up and down inside the view rect by normalized
+// position; no dragging.
+namespace UnityEngine.UI
+{
+    public class ScrollRect : MonoBehaviour
+    {
+        [SerializeField] RectTransform m_Content;
+        [SerializeField] RectTransform m_Viewport;
+        [SerializeField] bool m_Vertical = true;
+
+        public RectTransform content { get { return m_Content; } set { m_Content = value; } }
+        // The view rect; without one the scroll rect's own rect is the view.
+        public RectTransform viewport { get { return m_Viewport; } set { m_Viewport = value; } }
+        public bool vertical { get { return m_Vertical; } set { m_Vertical = value; } }
+
+        // 0 when the content's bottom edge sits on the view's bottom edge, 1 when its top sits on the view's top.
+        public float verticalNormalizedPosition
+        {
+            get
+            {
+                if (m_Content == null) return 0f;
+                float vMin, vMax, cMin, cMax;
+                Extent(View, out vMin, out vMax);
+                Extent(m_Content, out cMin, out cMax);
+                float hidden = (cMax - cMin) - (vMax - vMin);
+                if (hidden <= 0f) return vMin > cMin ? 1f : 0f;
+                return (vMin - cMin) / hidden;
+            }
+            set
+            {
+                if (m_Content == null) return;
+                float vMin, vMax, cMin, cMax;
+                Extent(View, out vMin, out vMax);
+                Extent(m_Content, out cMin, out cMax);
+                float hidden = (cMax - cMin) - (vMax - vMin);
+                Vector3 p = m_Content.position;
+                p.y += (vMin - value * hidden) - cMin;
+                m_Content.position = p;
+            }
+        }
+
+        RectTransform View { get { return m_Viewport != null ? m_Viewport : transform as RectTransform; } }
+
+        static void Extent(RectTransform rt, out float min, out float max)
+        {
+            Vector3[] corners = new Vector3[4];
+            rt.GetWorldCorners(corners);
+            min = Mathf.Min(corners[0].y, corners[1].y);
+            max = Mathf.Max(corners[0].y, corners[1].y);
+        }
+    }
+}
