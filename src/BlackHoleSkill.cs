@@ -17,7 +17,7 @@ public class BlackHoleSkill : MonoBehaviour
     public float height = 1.5f;
     public float radius = 3f;
     public float pullTime = 0.5f;
-    public CdController skillCd;
+    public CdController skillCd = new CdController();
 
     private GameObject _hole;
     private Vector3 _center;

@@ -11,7 +11,7 @@ public class BombSkill : MonoBehaviour
     public GameObject explosionPrefab;
     public float damageRate = 1f;
     public float radius = 2f;
-    public CdController skillCd;
+    public CdController skillCd = new CdController();
 
     /// <summary>
     /// Setting Active always restarts the timer and toggles the effects; the sound plays only when

@@ -30,6 +30,13 @@ public class GameController : MonoBehaviour
         get { return SingleObject.Get<GameController>(); }
     }
 
+    void Awake()
+    {
+        // The profile is loaded once the configs, the tracker and the server time are up, before
+        // any screen reads it.
+        User.Instance.Dirty = true;
+    }
+
     void Start()
     {
         FacebookHelper.Init();

@@ -14,7 +14,7 @@ public class ResurrectionManager : MonoBehaviour
     /// <summary>
     /// Seconds after the battle starts at which the stone falls.
     /// </summary>
-    public Section generateTime;
+    public Section generateTime = new Section { min = 10f, max = 40f };
 
     private int _currentTurn;
     private int _turnToGenerateStone;

@@ -40,7 +40,7 @@ public class SoundManager : MonoBehaviour
 
     void Start()
     {
-        UpdateMusic();
+        UpdateMusic(User.Instance.Bgm);
     }
 
     void OnDestroy()
@@ -67,14 +67,17 @@ public class SoundManager : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Uses the value it is handed: the profile sends it while it is still being loaded.
+    /// </summary>
     void OnBgmChange(object value)
     {
-        UpdateMusic();
+        UpdateMusic((bool)value);
     }
 
-    void UpdateMusic()
+    void UpdateMusic(bool bgm)
     {
-        if (User.Instance.Bgm && music != null)
+        if (bgm && music != null)
         {
             if (!_bgmSource.isPlaying)
             {

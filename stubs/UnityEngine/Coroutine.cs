@@ -1,5 +1,6 @@
-// Stand-in for UnityEngine.YieldInstruction, Coroutine and WaitForSeconds: a coroutine resumes after
-// Update in a later frame, once what it yielded (null, seconds, another coroutine, a WWW) is over.
+// Stand-in for UnityEngine.YieldInstruction, Coroutine, WaitForSeconds and WaitForEndOfFrame: a coroutine
+// resumes after Update in a later frame, once what it yielded (null, seconds, another coroutine, a WWW) is
+// over; after WaitForEndOfFrame it resumes after LateUpdate of the same frame.
 using System;
 using System.Collections;
 
@@ -16,6 +17,9 @@ namespace UnityEngine {
 		}
 	}
 
+	public sealed class WaitForEndOfFrame : YieldInstruction {
+	}
+
 	public sealed class Coroutine : YieldInstruction {
 		internal readonly MonoBehaviour owner;
 		internal readonly IEnumerator routine;
@@ -24,6 +28,7 @@ namespace UnityEngine {
 		float _resumeTime;
 		Coroutine _waitCoroutine;
 		WWW _waitWWW;
+		bool _endOfFrame;
 
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine) {
 			this.owner = owner;
@@ -32,10 +37,13 @@ namespace UnityEngine {
 
 		internal bool CanResume {
 			get {
-				return !done && Engine.FrameCount >= _resumeFrame && Time.time >= _resumeTime
-					&& (_waitCoroutine == null || _waitCoroutine.done) && (_waitWWW == null || _waitWWW.isDone);
+				return !done && !_endOfFrame && Engine.FrameCount >= _resumeFrame && Time.time >= _resumeTime
+					&& (_waitCoroutine == null || _waitCoroutine.done) && (_waitWWW == null || _waitWWW.WaitDone());
 			}
 		}
+
+		/// <summary>Waiting for the end of this frame (after LateUpdate).</summary>
+		internal bool AtEndOfFrame { get { return !done && _endOfFrame; } }
 
 		internal void Stop() {
 			done = true;
@@ -45,6 +53,7 @@ namespace UnityEngine {
 		internal void Step() {
 			_waitCoroutine = null;
 			_waitWWW = null;
+			_endOfFrame = false;
 			_resumeFrame = Engine.FrameCount + 1;
 			_resumeTime = 0;
 			bool more;
@@ -63,6 +72,8 @@ namespace UnityEngine {
 				_resumeTime = Time.time + ((WaitForSeconds)current).seconds;
 			} else if (current is Coroutine) {
 				_waitCoroutine = (Coroutine)current;
+			} else if (current is WaitForEndOfFrame) {
+				_endOfFrame = true;
 			} else if (current is WWW) {
 				_waitWWW = (WWW)current;
 			} else if (current is IEnumerator) {

@@ -56,7 +56,7 @@ namespace UnityEngine {
 
 		/// <summary>
 		/// One frame: time advances, pending Starts, physics, a tap's UI click, Update, due coroutines and
-		/// Invokes, LateUpdate, then destroyed objects go.
+		/// Invokes, LateUpdate, WaitForEndOfFrame coroutines, then destroyed objects go.
 		/// </summary>
 		public static void RunFrame(float deltaTime) {
 			FrameCount++;
@@ -84,6 +84,12 @@ namespace UnityEngine {
 					Call(mb, "LateUpdate", null);
 				}
 			}
+			foreach (Coroutine co in Coroutines.ToArray()) {
+				if (co.AtEndOfFrame) {
+					co.Step();
+				}
+			}
+			Coroutines.RemoveAll(co => co.done);
 			foreach (KeyValuePair<Object, float> d in _destroys.ToArray()) {
 				if (d.Value <= Time.time) {
 					_destroys.Remove(d);
@@ -219,7 +225,7 @@ namespace UnityEngine {
 		}
 
 		/// <summary>OnDisable for every live behaviour, then OnDestroy for every awoken one, then the objects go.</summary>
-		static void DestroyNow(Object obj) {
+		internal static void DestroyNow(Object obj) {
 			if (obj._destroyed || obj is Transform) {
 				return;
 			}

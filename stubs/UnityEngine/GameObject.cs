@@ -75,11 +75,35 @@ namespace UnityEngine {
 					}
 				}
 			}
+			if (typeof(Transform).IsAssignableFrom(type)) {
+				return type.IsInstanceOfType(transform) ? transform : ReplaceTransform(type);
+			}
 			Component c = AddRaw(type);
 			if (c is MonoBehaviour) {
 				Engine.Refresh((MonoBehaviour)c);
 			}
 			return c;
+		}
+
+		/// <summary>AddComponent&lt;RectTransform&gt;: the new transform takes the old one's place, values, parent and children.</summary>
+		Transform ReplaceTransform(Type type) {
+			Transform old = transform;
+			var t = (Transform)Activator.CreateInstance(type, true);
+			t._gameObject = this;
+			t.m_LocalPosition = old.m_LocalPosition;
+			t.m_LocalRotation = old.m_LocalRotation;
+			t.m_LocalScale = old.m_LocalScale;
+			t._parent = old._parent;
+			if (old._parent != null) {
+				old._parent._children[old._parent._children.IndexOf(old)] = t;
+			}
+			foreach (Transform child in old._children) {
+				child._parent = t;
+				t._children.Add(child);
+			}
+			components[0] = t;
+			old._destroyed = true;
+			return t;
 		}
 
 		internal Component AddRaw(Type type) {

@@ -49,6 +49,13 @@ namespace UnityEngine {
 			}
 		}
 
+		/// <summary>The object goes now, with its OnDisable and OnDestroy.</summary>
+		public static void DestroyImmediate(Object obj) {
+			if (obj != null) {
+				Engine.DestroyNow(obj);
+			}
+		}
+
 		/// <summary>Scenes are never unloaded here, so every object already survives.</summary>
 		public static void DontDestroyOnLoad(Object target) {
 		}

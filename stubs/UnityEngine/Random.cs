@@ -20,6 +20,7 @@ namespace UnityEngine {
 			}
 		}
 
-		internal static void Reset() { _rng = new System.Random(); }
+		/// <summary>A new game after Engine.Reset draws the same numbers every time, so tests repeat.</summary>
+		internal static void Reset() { _rng = new System.Random(1); }
 	}
 }

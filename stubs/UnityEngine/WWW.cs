@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.WWW: an HTTP GET made through .NET; a coroutine yielding it resumes once
-// it is done.
+// it is done (the frame waits for the answer, so runs do not depend on network timing).
 using System;
 using System.Net.Http;
 using System.Threading.Tasks;
@@ -7,7 +7,7 @@ using System.Threading.Tasks;
 namespace UnityEngine {
 
 	public sealed class WWW {
-		static readonly HttpClient _client = new HttpClient();
+		static readonly HttpClient _client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 		readonly Task<string> _request;
 
 		public WWW(string url) {
@@ -17,6 +17,12 @@ namespace UnityEngine {
 
 		public string url { get; private set; }
 		public bool isDone { get { return _request.IsCompleted; } }
+
+		/// <summary>Waits for the answer (or its failure); true then.</summary>
+		internal bool WaitDone() {
+			((IAsyncResult)_request).AsyncWaitHandle.WaitOne();
+			return true;
+		}
 
 		/// <summary>The response body once done; empty until then or on failure.</summary>
 		public string text { get { return isDone && error == null ? _request.Result : ""; } }
