@@ -225,12 +225,15 @@ public static class GameScene
 
     static Hero BuildHero(GameObject root)
     {
-        GameObject h = Obj("Hero", root, 0, -4);
+        // The hero's origin is at its feet, as the game's pickup distances (coins 0.9, chests 0.5) expect.
+        GameObject h = Obj("Hero", root, 0, -5);
         h.tag = "Hero";
         Rigidbody2D rb = Add<Rigidbody2D>(h);
         rb.gravityScale = 0;
         rb.drag = 8;
-        Add<BoxCollider2D>(h).size = new Vector2(1, 2);
+        BoxCollider2D heroCollider = Add<BoxCollider2D>(h);
+        heroCollider.size = new Vector2(1, 2);
+        heroCollider.offset = new Vector2(0, 1);
         Add<BuffManager>(h);
         GameObject animObj = Obj("Anim", h);
         SkeletonAnimation anim = Add<SkeletonAnimation>(animObj);
@@ -285,12 +288,11 @@ public static class GameScene
         {
             sm.skillBasePanel[i] = Rect("SkillSlot" + i, panel, -360 + i * 240, 0, 200, 200).transform;
         }
-        string[] names = Enum.GetNames(typeof(HeroSkillType));
         sm.SkillButtonPrefabs = new GameObject[5];
         sm.heroSkillShades = new GameObject[5];
         for (int i = 0; i < 5; i++)
         {
-            GameObject b = UiPrefab("Skill" + names[i + 1] + "Button", 200, 200);
+            GameObject b = UiPrefab("Skill" + (HeroSkillType)i + "Button", 200, 200);
             b.AddComponent<Image>();
             b.AddComponent<Button>();
             sm.SkillButtonPrefabs[i] = b;
@@ -327,10 +329,9 @@ public static class GameScene
             }
             pool.entries[i] = new ObjectPool.ObjectPoolEntry { prefab = p, count = counts[i] };
         }
-        string[] skills = Enum.GetNames(typeof(HeroSkillType));
         gen.skillItemPrefabs = Array(5, i =>
         {
-            GameObject p = Item("Skill" + skills[i + 1], typeof(SkillInBattle));
+            GameObject p = Item("Skill" + (HeroSkillType)i, typeof(SkillInBattle));
             p.GetComponent<SkillInBattle>().type = (HeroSkillType)i;
             return p;
         });

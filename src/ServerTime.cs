@@ -79,7 +79,7 @@ public class ServerTime : MonoBehaviour {
 			_valueable = true;
 			// The response body must be whole epoch seconds; other text throws, and then no
 			// handlers are notified.
-			_delateTime = long.Parse(www.text) - Time.unscaledTime;
+			_delateTime = long.Parse(www.text) - (double)Time.unscaledTime;
 			Debug.Log("CheckTime\t_delateTime=" + _delateTime);
 			foreach (ServerTimeEventHandle handle in _handles) {
 				handle.ValueableChange(true);
