@@ -94,6 +94,8 @@ public static class GameScene
         Obj("Background", (Transform)null, 0, 0);
 
         BattleController battle = BuildBattle(game);
+        // The camera follows the hero in battle (BattleController enables the follower).
+        follower.target = battle.player.gameObject;
 
         // The screens.
         GameObject canvas = Canvas("Canvas", null, 0);
@@ -313,7 +315,8 @@ public static class GameScene
         uiHolder.tag = "UIBattleItemHolder";
         gen.UIBattleItemHolder = uiHolder;
         string[] counters = { "CoinCounter", "DiamondCounter", "PieceCounter", "StoneCounter" };
-        gen.UIBattleItems = Array(4, i => Img(counters[i], uiHolder, -460, 880 - i * 90, 60, 60).gameObject);
+        // Beside the holder, not in it: each battle's Reset clears the holder's children.
+        gen.UIBattleItems = Array(4, i => Img(counters[i], hud, -460, 880 - i * 90, 60, 60).gameObject);
 
         Type[] kinds = { typeof(CoinInBattle), typeof(DiamondInBattle), typeof(WeaponPieceInBattle), typeof(ReStoneInBattle), typeof(CoinChestInBattle), typeof(TreasureInBattle) };
         string[] names = { "Coin", "Diamond", "WeaponPiece", "ResurrectionStone", "CoinChest", "TreasureChest" };
@@ -478,7 +481,6 @@ public static class GameScene
             BossActionPerishTree b = (BossActionPerishTree)boss;
             b.perishFieldPrefab = Spell("PerishField", typeof(SpellPerishField), null);
             b.perishFieldPrefab.GetComponent<Collider2D>().isTrigger = true;
-            Add<SelfDestruct>(b.perishFieldPrefab);
             b.fieldDuration = 3;
             b.positions = new float[] { -3, 0, 3 };
         }

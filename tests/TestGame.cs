@@ -34,6 +34,12 @@ public sealed class TestGame : IDisposable
             typeof(User).Assembly.GetType(parts[0])
                 .GetField(parts[1], BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         }
+        // The store's events and the cheat check outlive a game: listeners of the last one go too.
+        foreach (FieldInfo field in typeof(Soomla.Store.StoreEvents).GetFields(BindingFlags.Static | BindingFlags.Public))
+        {
+            field.SetValue(null, null);
+        }
+        typeof(MTUnity.MTCheat).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         Engine.Reset();
         _out = Console.Out;
         Console.SetOut(_log);
