@@ -25,6 +25,9 @@ public static class GameScene
         typeof(BossActionBladeMaster), typeof(BossActionColossus), typeof(BossActionInfernal), typeof(BossActionPerishTree),
         typeof(BossActionSkeletonMage), typeof(BossActionSpiderQueen), typeof(BossActionWretchedMage), typeof(BossActionYetiKing) };
 
+    /// <summary>The boss spells' layer (the first user layer); spells spat together do not collide with each other.</summary>
+    const int SpellLayer = 8;
+
     public static void Build(string configFolder)
     {
         Build(configFolder, Environment.GetEnvironmentVariable("SERVER_TIME_URL"));
@@ -173,9 +176,12 @@ public static class GameScene
         GameObject tutorObj = Obj("BattleTutor", root);
         BattleTutor tutor = Add<BattleTutor>(tutorObj);
         tutor.dummyMobPrefab = Mob("TutorDummy", MobClassType.Mob, typeof(DummyWalk));
-        tutor.dummyMobInfo = new MobBasicInfo(20, 0, 1, 110, 0);
-        tutor.summonMobPrefab = Mob("TutorSummoned", MobClassType.Mob, typeof(Walk));
-        tutor.summonMobInfo = new MobBasicInfo(20, 0, 1, 110, 0);
+        tutor.dummyMobInfo = new MobBasicInfo(20, 0, 1, 6.6f, 0);
+        tutor.summonMobPrefab = Mob("TutorSummoned", MobClassType.Mob, typeof(Walk), typeof(TutorAttack));
+        // It drops by the tower from above the screen and casts from the start: a cast outlasting its fall (about 1.7 s)
+        // ends after the box that pauses the game at 1.5 s, and after it has landed.
+        tutor.summonMobPrefab.GetComponent<TutorAttack>().castTime = 3;
+        tutor.summonMobInfo = new MobBasicInfo(20, 0, 1, 6.6f, 0);
         tutor.clickAnimPrefab = Engine.NewPrefab("TutorClick");
         Sprite("Sprite", tutor.clickAnimPrefab);
         tutor.arrowPrefab = Engine.NewPrefab("TutorArrow");
@@ -393,12 +399,12 @@ public static class GameScene
         GameObject jumper = Mob("Jumper", MobClassType.Mob, typeof(Walk), typeof(Jump));
         Jump jump = jumper.GetComponent<Jump>();
         jump.jumpInterval = Sec(2, 4);
-        jump.jumpForce = 10;
+        jump.jumpForce = 15;
         jump.jumpAngle = Sec(60, 80);
         mobs.Add(jumper);
         GameObject flyer = Mob("UnderFlyer", MobClassType.Mob, typeof(UnderFly));
         flyer.GetComponent<Rigidbody2D>().gravityScale = 0;
-        flyer.GetComponent<UnderFly>().underflyForce = 120;
+        flyer.GetComponent<UnderFly>().underflyForce = 7.2f;
         mobs.Add(flyer);
         GameObject stealth = Mob("Stealth", MobClassType.Mob, typeof(Walk), typeof(Stealth));
         stealth.GetComponent<Stealth>().hidePercentage = 0.2f;
@@ -408,13 +414,14 @@ public static class GameScene
         SummonMobsByKey summon = summoner.GetComponent<SummonMobsByKey>();
         summon.interval = Sec(5, 8);
         summon.summonNum = 3;
-        summon.mobKeys = new List<SummonMobKeyInfo> { new SummonMobKeyInfo { key = 0, size = 0.8f, info = new MobBasicInfo(20, 0, 1, 110, 0) } };
+        summon.mobKeys = new List<SummonMobKeyInfo> { new SummonMobKeyInfo { key = 0, size = 0.8f, info = new MobBasicInfo(20, 0, 1, 6.6f, 0) } };
         mobs.Add(summoner);
         for (int i = 0; i < Bosses.Length; i++)
         {
             mobs.Add(Boss(Bosses[i]));
         }
         gen.mobPool.prefabs = mobs.ToArray();
+        Physics2D.IgnoreLayerCollision(SpellLayer, SpellLayer);
     }
 
     static GameObject Mob(string name, MobClassType cls, params Type[] actions)
@@ -422,9 +429,10 @@ public static class GameScene
         GameObject m = Engine.NewPrefab(name);
         m.tag = "Mob";
         Rigidbody2D rb = Add<Rigidbody2D>(m);
-        // Drag stands for the ground's friction: a walk force of 110 gives about 2 units a second; gravity is raised to match.
-        rb.drag = 50;
-        rb.gravityScale = 50;
+        // Drag damps every step, so a walk force of 6.6 (the level sheet's) settles at 6.6 / 3, about 2 units a second; a jump
+        // of 15 rises about 1.3 and a push of 20 carries about 6; gravity is raised so that falls reach about 13 units a second.
+        rb.drag = 3;
+        rb.gravityScale = 4;
         float size = cls == MobClassType.Boss ? 2 : cls == MobClassType.Elite ? 1.4f : 1;
         Add<BoxCollider2D>(m).size = new Vector2(size, size);
         Add<HP>(m);
@@ -436,7 +444,12 @@ public static class GameScene
         {
             m.AddComponent(t);
         }
-        Attack attack = Add<Attack>(m);
+        // A kind with an attack of its own (the tutorial's) keeps it instead of the plain one.
+        Attack attack = m.GetComponent<Attack>();
+        if (attack == null)
+        {
+            attack = Add<Attack>(m);
+        }
         attack.attackPower = cls == MobClassType.Boss ? 20 : cls == MobClassType.Elite ? 15 : 10;
         attack.castBar = Bar("CastBar", m, 0, size);
         Add<OnHit>(m);
@@ -495,9 +508,13 @@ public static class GameScene
         {
             BossActionSpiderQueen b = (BossActionSpiderQueen)boss;
             b.ballPrefab = Spell("SpiderBall", typeof(SpellSpiderBall), explosion);
-            b.spitPosition = Obj("SpitPosition", m, 0, 1).transform;
+            // The balls live until they hit something, so they arc down under gravity; they are spat from well
+            // above her, so that even the one spat backwards clears her body.
+            b.ballPrefab.GetComponent<Rigidbody2D>().gravityScale = 1;
+            b.spitPosition = Obj("SpitPosition", m, 0, 3).transform;
             b.ballAmount = 3;
-            b.spitAngle = 30;
+            // In radians, as the script reads it: 30 degrees up.
+            b.spitAngle = Mathf.PI / 6;
             b.spitSpeed = 8;
         }
         else if (boss is BossActionWretchedMage)
@@ -524,6 +541,7 @@ public static class GameScene
     static GameObject Spell(string name, Type script, GameObject explosion)
     {
         GameObject p = Engine.NewPrefab(name);
+        p.layer = SpellLayer;
         Rigidbody2D rb = Add<Rigidbody2D>(p);
         rb.gravityScale = 0;
         Add<BoxCollider2D>(p).size = new Vector2(0.6f, 0.6f);

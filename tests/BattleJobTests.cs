@@ -240,6 +240,12 @@ public class BattleJobTests
         game.Click("UINPCBox/OKButton");
         Assert.Equal(GameState.Running, BattleController.instance.state);
 
+        // Left alone, the summoned mob lands by the tower and hits it: no damage, but a box asking to try again.
+        string retry = "It hit the tower! Tap on its side to strike it, try again.";
+        Assert.True(game.WaitUntil(() => game.IsActive("UINPCBox") && game.Text("UINPCBox/SmallPanel/SmallText") == retry, 5), "no box when the mob hit the tower");
+        Assert.Equal(GameState.Pause, BattleController.instance.state);
+        Assert.Equal(1, TowerBar());
+
         Fight(game, TutorialOver, 20);
         Assert.Contains("\tOperation\t3", game.Log);
         Assert.False(game.IsActive("TutorClick(Clone)"));

@@ -37,6 +37,10 @@ public class BattleSystemTests
             {
                 game.Click("UIResurrectBox/CloseButton");
             }
+            if (game.IsActive("UINPCBox/OKButton"))
+            {
+                game.Click("UINPCBox/OKButton");
+            }
             if (game.IsActive("UIEnd"))
             {
                 game.Click(game.IsActive("UIEnd/NextButton") ? "UIEnd/NextButton" : "UIEnd/ReplayButton");
@@ -200,20 +204,20 @@ public class BattleSystemTests
         var start = new Dictionary<string, Vector3>();
         Action<string, int, float, int, float> spawn = delegate(string name, int key, float x, int hp, float walk)
         {
-            waves.SpawnMobBatch(key, new Vector2(x, -4), 0, 1, 1, new MobBasicInfo(hp, 0, key < 6 ? 1 : 5, walk, 10), 0, false);
+            waves.SpawnMobBatch(key, new Vector2(x, -4), 0, 1, 1, new MobBasicInfo(hp, 0, key < 6 ? 1 : 5, walk, 15), 0, false);
             mobs[name] = holder.GetChild(holder.childCount - 1).GetComponent<Creature>();
             start[name] = mobs[name].transform.position;
         };
-        spawn("walker", 0, -20, 1000, 40);
-        spawn("jumper", 1, -22, 1000, 40);
+        spawn("walker", 0, -20, 1000, 2.4f);
+        spawn("jumper", 1, -22, 1000, 2.4f);
         spawn("underflyer", 2, -24, 30, 0);
-        spawn("stealth", 3, -26, 1000, 40);
-        spawn("summoner", 5, -28, 1000, 30);
-        spawn("brute", 4, 3, 150, 90);
+        spawn("stealth", 3, -26, 1000, 2.4f);
+        spawn("summoner", 5, -28, 1000, 1.8f);
+        spawn("brute", 4, 3, 150, 5.4f);
         float[] bossX = { 4.5f, 12, 14, 16, 18, 20, 22 };
         for (int i = 0; i < 7; i++)
         {
-            spawn(GameScene.Bosses[i].Name.Replace("BossAction", ""), 6 + i, bossX[i], 10000, 1);
+            spawn(GameScene.Bosses[i].Name.Replace("BossAction", ""), 6 + i, bossX[i], 10000, 0.06f);
         }
         int lastId = mobs["WretchedMage"].BattleID;
         Func<string, float> walked = name => Mathf.Abs(start[name].x) - Mathf.Abs(mobs[name].transform.position.x);
@@ -222,7 +226,7 @@ public class BattleSystemTests
         int fieldFrames = 0;
         var acts = new Dictionary<string, Func<bool>> {
             { "walker walks", () => walked("walker") > 2 },
-            { "jumper springs up", () => springs("jumper") },
+            { "jumper springs up", () => springs("jumper") && mobs["jumper"].transform.position.y > start["jumper"].y + 0.5f },
             { "underflyer flies", () => walked("underflyer") > 2 && mobs["underflyer"].transform.position.y > start["underflyer"].y - 0.1f },
             { "stealth fades", () => mobs["stealth"].anim.Skeleton.A < 0.5f },
             { "summoner summons", () => Array.Exists(holder.GetComponentsInChildren<Creature>(), c => c.BattleID > lastId) },
@@ -247,7 +251,7 @@ public class BattleSystemTests
             }
             if (seen.Count == acts.Count - 1 && !mobs.ContainsKey("YetiKing"))
             {
-                spawn("YetiKing", 13, 24, 10000, 1);
+                spawn("YetiKing", 13, 24, 10000, 0.06f);
             }
             // The hero strikes the brute while it stands, then waits in the Blade Master's reach.
             float x = mobs["brute"].hp.alive ? mobs["brute"].transform.position.x : bossX[0] - 1.5f;

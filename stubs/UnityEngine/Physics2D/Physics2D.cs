@@ -1,4 +1,4 @@
-// Stands in for UnityEngine.Physics2D: gravity, ignored pairs, and the plain step core's Engine runs each frame.
+// Stands in for UnityEngine.Physics2D: gravity, ignored pairs and layer pairs, and the plain step core's Engine runs each frame.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -10,6 +10,7 @@ namespace UnityEngine
 
         static Vector2 _gravity = new Vector2(0f, -9.81f);
         static readonly HashSet<(Collider2D, Collider2D)> _ignored = new HashSet<(Collider2D, Collider2D)>();
+        static readonly HashSet<(int, int)> _ignoredLayers = new HashSet<(int, int)>();
         static HashSet<(Collider2D, Collider2D)> _touching = new HashSet<(Collider2D, Collider2D)>();
 
         public static Vector2 gravity { get { return _gravity; } set { _gravity = value; } }
@@ -30,6 +31,31 @@ namespace UnityEngine
             }
         }
 
+        // The layer collision matrix: colliders on two layers set to ignore each other never touch.
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            if (ignore)
+            {
+                _ignoredLayers.Add((layer1, layer2));
+                _ignoredLayers.Add((layer2, layer1));
+            }
+            else
+            {
+                _ignoredLayers.Remove((layer1, layer2));
+                _ignoredLayers.Remove((layer2, layer1));
+            }
+        }
+
+        public static bool GetIgnoreLayerCollision(int layer1, int layer2)
+        {
+            return _ignoredLayers.Contains((layer1, layer2));
+        }
+
+        static bool Ignored(Collider2D a, Collider2D b)
+        {
+            return _ignored.Contains((a, b)) || _ignoredLayers.Contains((a.gameObject.layer, b.gameObject.layer));
+        }
+
         internal static bool AreTouching(Collider2D a, Collider2D b)
         {
             return _touching.Contains((a, b));
@@ -39,6 +65,7 @@ namespace UnityEngine
         {
             _gravity = new Vector2(0f, -9.81f);
             _ignored.Clear();
+            _ignoredLayers.Clear();
             _touching.Clear();
         }
 
@@ -66,7 +93,7 @@ namespace UnityEngine
                 {
                     Rigidbody2D other = bodies[j];
                     if (colliders[j].isTrigger || (other != null && !other.isKinematic)) continue;
-                    if (_ignored.Contains((colliders[i], colliders[j]))) continue;
+                    if (Ignored(colliders[i], colliders[j])) continue;
                     PushOut(rb, colliders[i].bounds, colliders[j].bounds);
                 }
             }
@@ -84,7 +111,7 @@ namespace UnityEngine
                     bool trigger = a.isTrigger || b.isTrigger;
                     if (trigger ? (ra == null && rb == null)
                                 : !((ra != null && !ra.isKinematic) || (rb != null && !rb.isKinematic))) continue;
-                    if (_ignored.Contains((a, b)) || !Overlap(a.bounds, b.bounds, -ContactSlop)) continue;
+                    if (Ignored(a, b) || !Overlap(a.bounds, b.bounds, -ContactSlop)) continue;
                     touching.Add((a, b));
                     touching.Add((b, a));
                     if (!_touching.Contains((a, b))) started.Add((a, b));
