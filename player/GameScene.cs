@@ -501,6 +501,8 @@ public static class GameScene
         {
             BossActionSkeletonMage b = (BossActionSkeletonMage)boss;
             b.ballPrefab = Spell("SkeletonMageBall", typeof(SpellSkeletonMageBall), explosion);
+            // Placed above the screen with no motion of their own, the balls fall on the stage and bounce there.
+            b.ballPrefab.GetComponent<Rigidbody2D>().gravityScale = 1;
             b.ballLifeTime = 4;
             b.ballBounceSpeed = 8;
         }
@@ -521,6 +523,7 @@ public static class GameScene
         {
             BossActionWretchedMage b = (BossActionWretchedMage)boss;
             b.ballPrefab = Spell("WretchedMageBall", typeof(SpellWretchedMageBall), explosion);
+            b.ballPrefab.GetComponent<Rigidbody2D>().gravityScale = 1;
             b.ballAmount = 2;
             b.ballLifeTime = 4;
             b.ballFreezeTime = 1.5f;
@@ -595,7 +598,7 @@ public static class GameScene
         Button coins = Btn("FreeCoinsButton", m, 0, 100, multi, "OnGetCoinsClicked", null, 400, 140);
         UIBindingFreeCoins free = Add<UIBindingFreeCoins>(coins.gameObject);
         free.waitingText = Label("Waiting", coins.gameObject, 0, 30, "Free coins in");
-        free.countdownText = Label("Countdown", coins.gameObject, 0, -30, "PLAY");
+        free.countdownText = Label("Countdown", coins.gameObject, 0, -30);
         Button daily = Btn("DailyDiamondButton", m, 0, -100, null, null, null, 400, 140);
         UIBindingDailyDiamond dd = Add<UIBindingDailyDiamond>(daily.gameObject);
         dd.titleText = Label("Title", daily.gameObject, 0, 30);

@@ -1,8 +1,6 @@
 /// <summary>
-/// Who deals an attack: the hero, the tower's missiles or the fairy.
+/// Who deals an attack: the hero.
 /// </summary>
 public enum AttackerType {
-	Hero,
-	Tower,
-	Fairy
+	Hero
 }

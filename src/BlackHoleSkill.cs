@@ -69,8 +69,6 @@ public class BlackHoleSkill : MonoBehaviour
         skillCd.Active = true;
         skillCd.UpdateActiveTime();
 
-        SoundManager.Instance.PlaySound(SoundManager.Instance.skillBlackHole);
-
         CatchMobs();
     }
 

@@ -14,8 +14,7 @@ public class BombSkill : MonoBehaviour
     public CdController skillCd = new CdController();
 
     /// <summary>
-    /// Setting Active always restarts the timer and toggles the effects; the sound plays only when
-    /// turning on.
+    /// Setting Active always restarts the timer and toggles the effects.
     /// </summary>
     public bool Active
     {
@@ -25,10 +24,6 @@ public class BombSkill : MonoBehaviour
         }
         set
         {
-            if (value)
-            {
-                SoundManager.Instance.PlaySound(SoundManager.Instance.skillExplosion);
-            }
             skillCd.Active = value;
             skillCd.UpdateActiveTime();
             SetEffectActive(value);

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using UnityEngine;
 using Facebook.Unity;
 using MTUnity;
@@ -24,6 +25,7 @@ public class GameController : MonoBehaviour
 
     private float _tickTime;
     private bool _loggedIn;
+    private bool _saved;
 
     public static GameController Instance
     {
@@ -111,7 +113,14 @@ public class GameController : MonoBehaviour
 
     private void Save()
     {
+        // Once saved, a missing save file means the cheat's reset deleted it: nothing writes it
+        // again, so the next start is a new install.
+        if (_saved && !File.Exists(Application.persistentDataPath + "/ud.bin"))
+        {
+            return;
+        }
         SaveLoad.Save();
+        _saved = true;
         User.Instance.Dirty = false;
     }
 

@@ -11,11 +11,6 @@ public class HP : MonoBehaviour
 
     private float _current;
 
-    public float current
-    {
-        get { return _current; }
-    }
-
     public bool alive
     {
         get { return _current > 0; }

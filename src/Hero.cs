@@ -205,7 +205,7 @@ public class Hero : MonoBehaviour
 
         if (null != _violentSkill && _violentSkill.Active)
         {
-            result *= _violentSkill.scaleTimes;
+            result *= _violentSkill.attackTimes;
         }
 
         return result;
@@ -217,7 +217,7 @@ public class Hero : MonoBehaviour
 
         if (null != _violentSkill && _violentSkill.Active)
         {
-            result *= _violentSkill.attackTimes;
+            result *= _violentSkill.scaleTimes;
         }
 
         return result;

@@ -3,6 +3,5 @@
 /// </summary>
 public enum ShopItemType {
 	Coin,
-	Diamond,
-	Material
+	Diamond
 }

@@ -15,9 +15,7 @@ public class SoundManager : MonoBehaviour
     public AudioClip freeze;
     public AudioClip unfreeze;
     public AudioClip skillEnrage;
-    public AudioClip skillExplosion;
     public AudioClip skillHolyShield;
-    public AudioClip skillBlackHole;
     public AudioClip[] heroAttack;
 
     private AudioSource _sfxSource;

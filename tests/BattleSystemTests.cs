@@ -223,6 +223,9 @@ public class BattleSystemTests
         Func<string, float> walked = name => Mathf.Abs(start[name].x) - Mathf.Abs(mobs[name].transform.position.x);
         Func<string, bool> springs = name => mobs[name].GetComponent<Rigidbody2D>().velocity.y > 1;
         Func<string[], bool> shown = names => Array.Exists(names, n => GameObject.Find(n) != null);
+        // A mage's ball comes down from above the screen to where the hero stands.
+        Func<string, bool> fell = name => GameObject.Find(name) != null
+            && GameObject.Find(name).transform.position.y < BattleController.instance.player.transform.position.y + 1;
         int fieldFrames = 0;
         var acts = new Dictionary<string, Func<bool>> {
             { "walker walks", () => walked("walker") > 2 },
@@ -235,9 +238,9 @@ public class BattleSystemTests
             { "Colossus", () => shown(new[] { "ColossusExplosion" }) },
             { "Infernal", () => shown(new[] { "InfernalBall(Clone)", "InfernalExplosion" }) },
             { "PerishTree", () => (fieldFrames += shown(new[] { "PerishField(Clone)" }) ? 1 : 0) > 30 },
-            { "SkeletonMage", () => shown(new[] { "SkeletonMageBall(Clone)", "SkeletonMageExplosion" }) },
+            { "SkeletonMage", () => fell("SkeletonMageBall(Clone)") },
             { "SpiderQueen", () => shown(new[] { "SpiderBall(Clone)", "SpiderQueenExplosion" }) },
-            { "WretchedMage", () => shown(new[] { "WretchedMageBall(Clone)", "WretchedMageExplosion" }) },
+            { "WretchedMage", () => fell("WretchedMageBall(Clone)") },
             { "YetiKing", () => mobs.ContainsKey("YetiKing") && mobs["YetiKing"].transform.position.y > start["YetiKing"].y + 1 } };
         var seen = new HashSet<string>();
         for (float end = Time.unscaledTime + 30; Time.unscaledTime < end && seen.Count < acts.Count; )

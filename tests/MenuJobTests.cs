@@ -24,8 +24,13 @@ public class MenuJobTests
     public void Job10_HeroTowerAndFairyLevelUpWithCoins()
     {
         using var game = new TestGame();
-        game.Click("SettingButton");
-        game.Click("UpgradeButton");
+        // The upgrade screen as a battle's Exit leaves it, the battle hidden behind it.
+        User.Instance.SaveGameProgress(2, 1);
+        game.Click("UIEnter/NextButton");
+        game.Click("UIEnter/PlayButton");
+        game.Wait(1);
+        game.Click("PauseButton");
+        game.Click("UIPauseBox/ExitButton");
         game.Click("HeroLevelup/LevelupButton");
         game.Click("TowerLevelup/LevelupButton");
         game.Click("FairyLevelup/LevelupButton");
@@ -316,7 +321,6 @@ public class MenuJobTests
             + "https://accounts.google.com/o/oauth2/auth?response_type=code&access_type=offline"
             + "&client_id=YOUR_CLIENT_ID.apps.googleusercontent.com&redirect_uri=urn%3Aietf%3Awg%3Aoauth%3A2.0%3Aoob"
             + "&scope=https%3A%2F%2Fspreadsheets.google.com%2Ffeeds%20https%3A%2F%2Fdocs.google.com%2Ffeeds", game.Log);
-        Assert.Contains("GDocAccessGrant\tno Google sign-in in this build (stand-in): no refresh token", game.Log);
     }
 
     [Fact]

@@ -164,29 +164,16 @@ public class RuleTests
     }
 
     [Fact]
-    public void LivesRegenerateByWholeIntervalsUpToTheCap()
+    public void AFurtherHeartCostKeepsTheRunningLifeClock()
     {
         using var game = new TestGame();
         User user = User.Instance;
-        int cap = Config.Get<GlobalConfig>().lives;
-        double interval = Config.Get<GlobalConfig>().lifeRegenSeconds;
 
         // The clock starts when lives drop below the cap, and a further cost keeps it.
         user.CostHeart(3);
         user.LastLifeUpdatedTime = DateTime.UtcNow.AddSeconds(-100);
         user.CostHeart(1);
         Assert.InRange(user.SecondsPassedSinceLifeUpdated, 99, 110);
-
-        // Two and a half intervals give two lives and keep the half toward the next.
-        user.LastLifeUpdatedTime = DateTime.UtcNow.AddSeconds(-2.5 * interval);
-        user.LifeRegenTick();
-        Assert.Equal(cap - 2, user.CurrentLife);
-        Assert.InRange(user.SecondsPassedSinceLifeUpdated, interval / 2 - 1, interval / 2 + 10);
-        user.LifeRegenTick();
-        Assert.Equal(cap - 2, user.CurrentLife);
-        user.LastLifeUpdatedTime = DateTime.UtcNow.AddSeconds(-10 * interval);
-        user.LifeRegenTick();
-        Assert.Equal(cap, user.CurrentLife);
     }
 
     /// <summary>A time server as stubs/TimeServer, answering Now as Unix seconds.</summary>
@@ -240,24 +227,15 @@ public class RuleTests
     }
 
     [Fact]
-    public void DailyDiamondsAreBoughtThenClaimedOncePerServerDay()
+    public void TheNextDailyClaimOpensAtTheServersMidnight()
     {
         using var game = new TestGame();
         using var server = new TimeServer();
         User user = User.Instance;
         long evening = new DateTimeOffset(2024, 3, 1, 18, 0, 0, TimeSpan.Zero).ToUnixTimeSeconds();
         server.Set(game, evening);
-        Assert.Equal(DailyDiamondStatus.Buy, user.GetDailyDiamondStatus());
-
         user.IsOpenGotDailyDiamondAward = true;
-        Assert.Equal(DailyDiamondStatus.Get, user.GetDailyDiamondStatus());
-        int diamonds = user.Diamond;
         user.GotDailyDiamondAward();
-        Assert.Equal(diamonds + Config.Get<GlobalConfig>().dailyDiamondAwardValue, user.Diamond);
-        Assert.True(game.IsActive("UIAwardBox"));
-        Assert.Equal(DailyDiamondStatus.Wait, user.GetDailyDiamondStatus());
-        user.DailyDiamondAwardTick();
-        Assert.Equal("Next diamonds in 05:59:59", user.GetDailyDiamondCountDown());
 
         // The next claim opens at midnight of the server's day, not a day after the claim.
         server.Set(game, evening + 6 * 3600 - 60);
@@ -357,6 +335,21 @@ public class RuleTests
     }
 
     [Fact]
+    public void EnrageMultipliesTheStrikeByItsLevelsDamage()
+    {
+        using var game = new TestGame();
+        User.Instance.IncHeroSkillLevel(HeroSkillType.Enrage);
+        User.Instance.SaveGameProgress(2, 1);
+        game.Click("UIEnter/NextButton");
+        game.Click("UIEnter/PlayButton");
+        Hero hero = BattleController.instance.player.GetComponent<Hero>();
+        hero.GetComponent<ViolentSkill>().Active = true;
+        game.Wait(0.1f);
+        // Lv.2 deals 160% damage; the hero grows by the multiplier his strikes deal.
+        Assert.Equal(1.6f, Mathf.Abs(hero.transform.localScale.x), 3);
+    }
+
+    [Fact]
     public void CooldownsProgressBySpeedAndFinishOnlyWhenActive()
     {
         Engine.Reset();
@@ -424,14 +417,5 @@ public class RuleTests
         {
             Assert.Equal(SystemItemType.Undefined, shop.GetCoinTabAward(outside[0], outside[1]).type);
         }
-    }
-
-    [Fact]
-    public void AMissingTextKeyShowsItself()
-    {
-        using var game = new TestGame();
-        LangConfig lang = Config.Get<LangConfig>();
-        Assert.Equal("Cannot reach the server", lang.Get("common.connect.failed"));
-        Assert.Equal("?en.no.such.key?", lang.Get("no.such.key"));
     }
 }

@@ -2,9 +2,9 @@
 // scene holds once (controllers, configs, managers).
 namespace MTUnity {
 	public static class SingleObject {
-		/// <summary>The active component of type T in the scene (the first, if several), or null.</summary>
+		/// <summary>The component of type T that the scene holds, shown or hidden (the first, if several), or null.</summary>
 		public static T Get<T>() where T : UnityEngine.Object {
-			return UnityEngine.Object.FindObjectOfType<T>();
+			return UnityEngine.Object.FindObjectOfType<T>(true);
 		}
 	}
 }

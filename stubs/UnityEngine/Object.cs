@@ -60,20 +60,20 @@ namespace UnityEngine {
 		public static void DontDestroyOnLoad(Object target) {
 		}
 
-		public static Object FindObjectOfType(Type type) {
-			Object[] all = FindObjectsOfType(type);
+		public static Object FindObjectOfType(Type type, bool includeInactive = false) {
+			Object[] all = FindObjectsOfType(type, includeInactive);
 			return all.Length > 0 ? all[0] : null;
 		}
 
-		public static T FindObjectOfType<T>() where T : Object {
-			return (T)FindObjectOfType(typeof(T));
+		public static T FindObjectOfType<T>(bool includeInactive = false) where T : Object {
+			return (T)FindObjectOfType(typeof(T), includeInactive);
 		}
 
-		/// <summary>Components of the type on active scene objects, in creation order.</summary>
-		public static Object[] FindObjectsOfType(Type type) {
+		/// <summary>Components of the type on scene objects (active ones only, unless includeInactive), in creation order.</summary>
+		public static Object[] FindObjectsOfType(Type type, bool includeInactive = false) {
 			var found = new List<Object>();
 			foreach (GameObject go in Engine.Objects) {
-				if (!go.inScene || !go.activeInHierarchy) {
+				if (!go.inScene || !(includeInactive || go.activeInHierarchy)) {
 					continue;
 				}
 				if (type.IsInstanceOfType(go)) {
