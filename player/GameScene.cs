@@ -370,10 +370,10 @@ public static class GameScene
         end.diamondText = Label("Diamonds", e, 0, 220);
         end.weaponPieceText = Label("WeaponPieces", e, 0, 140);
         end.chestImage = Img("Chest", e, 0, 0, 150, 150);
-        end.playButton = Btn("NextButton", e, 200, -400, end, "OnPlayClicked", "Next");
-        end.shareButton = Btn("ShareButton", e, -200, -400, end, "OnShareClicked", "Share");
-        end.replayButton = Btn("ReplayButton", e, 200, -600, battle, "PrepareRunGame", "Replay");
-        Btn("ExitButton", e, -200, -600, end, "OnExitClicked", "Exit");
+        end.playButton = Btn("NextButton", e, 200, -400, end, "OnPlayClicked", "common.next");
+        end.shareButton = Btn("ShareButton", e, -200, -400, end, "OnShareClicked", "common.share");
+        end.replayButton = Btn("ReplayButton", e, 200, -600, battle, "PrepareRunGame", "common.replay");
+        Btn("ExitButton", e, -200, -600, end, "OnExitClicked", "common.exit");
         return end;
     }
 
@@ -574,10 +574,10 @@ public static class GameScene
         enter.gateName = Label("GateName", e, 0, 600);
         Btn("PrevButton", e, -400, 0, enter, "OnPreGateButtonCliked", "<", 120, 200);
         Btn("NextButton", e, 400, 0, enter, "OnNextGateButtonCliked", ">", 120, 200);
-        enter.playButton = Btn("PlayButton", e, 0, -500, enter, "OnPlayButtonCliked", "Play", 400, 160).gameObject;
-        enter.heartButton = Btn("HeartButton", e, 0, -500, enter, "OnHeartButtonCliked", "Hearts", 400, 160).gameObject;
-        enter.lockButton = Btn("LockButton", e, 0, -500, enter, "OnLockedButtonClicked", "Locked", 400, 160).gameObject;
-        Btn("SettingButton", e, 420, -800, enter, "OnSettingButtonCliked", "Menu", 160, 160);
+        enter.playButton = Btn("PlayButton", e, 0, -500, enter, "OnPlayButtonCliked", "common.play", 400, 160).gameObject;
+        enter.heartButton = Btn("HeartButton", e, 0, -500, enter, "OnHeartButtonCliked", "common.hearts", 400, 160).gameObject;
+        enter.lockButton = Btn("LockButton", e, 0, -500, enter, "OnLockedButtonClicked", "common.locked", 400, 160).gameObject;
+        Btn("SettingButton", e, 420, -800, enter, "OnSettingButtonCliked", "common.menu", 160, 160);
         return enter;
     }
 
@@ -586,15 +586,15 @@ public static class GameScene
         GameObject m = Panel("UIMultiFunc", canvas, false);
         UIMultiFunc multi = Add<UIMultiFunc>(m);
         multi.bgRect = (RectTransform)Img("Bg", m, 0, 0, 1080, 1920).transform;
-        Btn("UpgradeButton", m, 0, 300, multi, "OnUpgradeClicked", "Upgrade", 400, 140);
-        multi.playButton = Btn("PlayButton", m, 0, -500, multi, "OnPlayClicked", "Play", 400, 160).gameObject;
-        multi.heartButton = Btn("HeartButton", m, 0, -500, multi, "OnHeartClicked", "Hearts", 400, 160).gameObject;
+        Btn("UpgradeButton", m, 0, 300, multi, "OnUpgradeClicked", "common.upgrade", 400, 140);
+        multi.playButton = Btn("PlayButton", m, 0, -500, multi, "OnPlayClicked", "common.play", 400, 160).gameObject;
+        multi.heartButton = Btn("HeartButton", m, 0, -500, multi, "OnHeartClicked", "common.hearts", 400, 160).gameObject;
         multi.lockButton = Img("LockButton", m, 0, -500, 400, 160).gameObject;
-        Label("Text", multi.lockButton, 0, 0, "Locked");
-        Btn("ExitButton", m, -420, -800, multi, "OnExitClicked", "Map", 160, 160);
+        Label("Text", multi.lockButton, 0, 0, "common.locked");
+        Btn("ExitButton", m, -420, -800, multi, "OnExitClicked", "common.map", 160, 160);
         Button coins = Btn("FreeCoinsButton", m, 0, 100, multi, "OnGetCoinsClicked", null, 400, 140);
         UIBindingFreeCoins free = Add<UIBindingFreeCoins>(coins.gameObject);
-        free.waitingText = Label("Waiting", coins.gameObject, 0, 30, "Free coins in");
+        free.waitingText = Label("Waiting", coins.gameObject, 0, 30, "common.wait.freeCoins");
         free.countdownText = Label("Countdown", coins.gameObject, 0, -30, "PLAY");
         Button daily = Btn("DailyDiamondButton", m, 0, -100, null, null, null, 400, 140);
         UIBindingDailyDiamond dd = Add<UIBindingDailyDiamond>(daily.gameObject);
@@ -603,9 +603,9 @@ public static class GameScene
         PersistentCall call = Add<PersistentCall>(daily.gameObject);
         call.target = dd;
         call.method = "OnButtonClicked";
-        Btn("ShareButton", m, -300, -300, multi, "OnShareClicked", "Share");
-        Btn("RateButton", m, 0, -300, multi, "OnRateClicked", "Rate");
-        Btn("OptionsButton", m, 300, -300, multi, "OnOptionsClicked", "Options");
+        Btn("ShareButton", m, -300, -300, multi, "OnShareClicked", "common.share");
+        Btn("RateButton", m, 0, -300, multi, "OnRateClicked", "common.rate");
+        Btn("OptionsButton", m, 300, -300, multi, "OnOptionsClicked", "common.options");
         return multi;
     }
 
@@ -671,15 +671,15 @@ public static class GameScene
         weapon.weaponSprites = new UnityEngine.Sprite[16];
         weapon.levelupButton = Btn("LevelupButton", w, 180, 0, weapon, "OnLevelupClick", null, 160, 120);
         weapon.costText = Label("Cost", weapon.levelupButton.gameObject, 0, 0);
-        Button book = Btn("WeaponBoxButton", content, 270, -400, up, "OnWeaponBoxClicked", "Weapons", 300, 140);
+        Button book = Btn("WeaponBoxButton", content, 270, -400, up, "OnWeaponBoxClicked", "common.weapons", 300, 140);
         weaponTutor.openWeaponUIButton = (RectTransform)book.transform;
         weaponTutor.withOpenWeaponUIButtonScrollRect = sr;
 
-        up.playButton = Btn("PlayButton", l, 250, -800, up, "OnPlayClicked", "Play", 360, 160).gameObject;
-        up.heartButton = Btn("HeartButton", l, 250, -800, up, "OnHeartClicked", "Hearts", 360, 160).gameObject;
+        up.playButton = Btn("PlayButton", l, 250, -800, up, "OnPlayClicked", "common.play", 360, 160).gameObject;
+        up.heartButton = Btn("HeartButton", l, 250, -800, up, "OnHeartClicked", "common.hearts", 360, 160).gameObject;
         up.lockButton = Img("LockButton", l, 250, -800, 360, 160).gameObject;
-        Label("Text", up.lockButton, 0, 0, "Locked");
-        Btn("ReturnButton", l, -350, -800, up, "OnReturnClicked", "Back", 200, 160);
+        Label("Text", up.lockButton, 0, 0, "common.locked");
+        Btn("ReturnButton", l, -350, -800, up, "OnReturnClicked", "common.back", 200, 160);
         return up;
     }
 
@@ -763,7 +763,7 @@ public static class GameScene
             item.buttonCost = Label("Cost", item.button.gameObject, 0, -30);
             item.buttonUnequipped = Label("Equip", item.button.gameObject, 0, 0);
             item.buttonEquipped = Img("Equipped", w, 350, 0, 240, 140).gameObject;
-            Label("Text", item.buttonEquipped, 0, 0, "Equipped");
+            Label("Text", item.buttonEquipped, 0, 0, "common.equipped");
             if (type == weapons.weaponGuideBuyType)
             {
                 weaponTutor.buyWeaponUIButton = (RectTransform)item.button.transform;
@@ -775,7 +775,7 @@ public static class GameScene
         UIPromptBox prompt = Add<UIPromptBox>(promptObj);
         prompt.titleText = Label("Title", promptObj, 0, 200);
         prompt.contentText = Label("Content", promptObj, 0, 50);
-        prompt.okButton = Btn("OKButton", promptObj, 0, -200, prompt, "Close", "OK");
+        prompt.okButton = Btn("OKButton", promptObj, 0, -200, prompt, "Close", "common.ok");
 
         GameObject npcObj = Panel("UINPCBox", top, false);
         UINPCBox npc = Add<UINPCBox>(npcObj);
@@ -783,12 +783,12 @@ public static class GameScene
         npc.largeText = Label("LargeText", npc.largePanel, 0, 0);
         npc.smallPanel = Rect("SmallPanel", npcObj, 0, -500, 800, 300);
         npc.smallText = Label("SmallText", npc.smallPanel, 0, 0);
-        npc.okButton = Btn("OKButton", npcObj, 300, -700, npc, "OnOKClicked", "OK");
+        npc.okButton = Btn("OKButton", npcObj, 300, -700, npc, "OnOKClicked", "common.ok");
 
         GameObject awardObj = Panel("UIAwardBox", top, false);
         UIAwardBox award = Add<UIAwardBox>(awardObj);
         award.awardIcons = Array(Enum.GetValues(typeof(SystemItemType)).Length, i => Img("AwardIcon" + i, awardObj, 0, 100, 150, 150).gameObject);
-        award.title = Label("Title", awardObj, 0, 300, "Congratulations");
+        award.title = Label("Title", awardObj, 0, 300, "awardBox.title");
         award.info = Label("Info", awardObj, 0, -50);
         award.desc = Label("Desc", awardObj, 0, -120);
 
@@ -813,21 +813,25 @@ public static class GameScene
         res.diamondButton = Btn("DiamondButton", resObj, 0, -400, res, "OnDiamondClicked").gameObject;
         res.diamondText = Label("Text", res.diamondButton, 0, 20);
         res.diamonNumText = Label("Num", res.diamondButton, 0, -30);
-        res.closeButton = Btn("CloseButton", resObj, 0, -550, res, "OnExitClicked", "Give up").gameObject;
+        res.closeButton = Btn("CloseButton", resObj, 0, -550, res, "OnExitClicked", "resurrectBox.giveUp").gameObject;
 
         GameObject setObj = Panel("UISettingsBox", top, false);
         UISettingsBox settings = Add<UISettingsBox>(setObj);
         settings.sfxButton = Switch("SfxButton", setObj, 100, settings, "OnSfxSwitchClicked", "Sound");
         settings.bgmButton = Switch("BgmButton", setObj, -100, settings, "OnBgmSwitchClicked", "Music");
-        Btn("CloseButton", setObj, 0, -300, settings, "Close", "Close");
+        Btn("CloseButton", setObj, 0, -300, settings, "Close", "common.close");
 
         GameObject pauseObj = Panel("UIPauseBox", top, false);
         UIPauseBox pause = Add<UIPauseBox>(pauseObj);
-        Btn("ResumeButton", pauseObj, 0, 100, pause, "OnResumeClicked", "Resume");
-        Btn("ExitButton", pauseObj, 0, -100, pause, "OnExitClicked", "Exit");
+        Btn("ResumeButton", pauseObj, 0, 100, pause, "OnResumeClicked", "common.resume");
+        Btn("ExitButton", pauseObj, 0, -100, pause, "OnExitClicked", "common.exit");
         battle.pauseBox = pause;
 
-        Cheat cheat = Add<Cheat>(Obj("Cheat", top));
+        GameObject cheatObj = Obj("Cheat", top);
+        Cheat cheat = Add<Cheat>(cheatObj);
+        // The hidden tap-code entry and the click effect shown at each of its taps.
+        Add<MTUnity.MTCheatView>(cheatObj);
+        Add<UICheatView>(cheatObj).clickEffect = Effect("EffectCheatClick");
         cheat.enterButton = Btn("CheatButton", top, -480, -900, cheat, "ShowCheat", "C", 100, 100).gameObject;
         cheat.enterButton.SetActive(false);
         cheat.cheatBox = Panel("CheatBox", top, false);

@@ -66,12 +66,19 @@ public static class Ui
         return go;
     }
 
+    /// <summary>A text. A caption written as a key of the language sheet (keys hold a dot) gets its text
+    /// from the sheet by a UIBindingLang; symbols and texts the game's scripts set stay as written.</summary>
     public static Text Label(string name, GameObject parent, float x, float y, string text = "")
     {
         GameObject go = Rect(name, parent, x, y, 400, 60);
         Text t = go.AddComponent<Text>();
-        t.text = text;
+        bool key = text.Contains(".");
+        t.text = key ? "" : text;
         t.raycastTarget = false;
+        if (key)
+        {
+            go.AddComponent<UIBindingLang>().key = text;
+        }
         return t;
     }
 
@@ -83,7 +90,7 @@ public static class Ui
         return i;
     }
 
-    /// <summary>A button calling target.method() on click, with an optional caption.</summary>
+    /// <summary>A button calling target.method() on click, with an optional caption (a Label: a sheet key or a symbol).</summary>
     public static Button Btn(string name, GameObject parent, float x, float y, MonoBehaviour target, string method, string caption = null, float w = 240, float h = 120)
     {
         GameObject go = Rect(name, parent, x, y, w, h);

@@ -289,8 +289,14 @@ public class MenuJobTests
         {
             Assert.False(Program.Click(name), name);
         }
-        // A tap where the cheat button would be does nothing.
-        game.Run("tap 60 60");
+        // Eight taps where the cheat button would be: a code (a click effect at each) that MTCheat's check refuses.
+        for (int i = 0; i < 8; i++)
+        {
+            game.Run("tap 60 60");
+        }
+        Assert.Contains("OnCoded pos = ", game.Log);
+        Assert.Matches(@"code entered: 22222222\s+MTCheat\tcheck user=\w+ authorized=False", game.Log);
+        Assert.False(game.IsActive("CheatButton"));
         Assert.False(game.IsActive("CheatBox"));
         Assert.Equal(300UL, User.Instance.Coin);
         Assert.Equal(20, User.Instance.Diamond);
@@ -305,6 +311,9 @@ public class MenuJobTests
         game.Click("UIEnter/NextButton");
         Assert.Equal("Dark Forest", game.Text("UIEnter/GateName"));
         Assert.Equal("?en.gate.name.4?", LangConfig.Instance.Get("gate.name.4"));
+        // A fixed caption, common.locked, by its UIBindingLang.
+        Assert.Equal("common.locked", GameObject.Find("UIEnter/LockButton/Text").GetComponent<UIBindingLang>().key);
+        Assert.Equal("Locked", game.Text("UIEnter/LockButton/Text"));
     }
 
     [Fact]
