@@ -1,17 +1,13 @@
 // Stand-in for the AppLovin Unity plugin (class AppLovin): rewarded videos. Nothing is shown; the
-// stand-in logs what it does. A load finishes on the next frame (ready, "LOADEDREWARDED"; or, when
-// a test has set VideoAvailable to false, "LOADREWARDEDFAILED"). A shown video plays to its end on
-// the next frame: "DISPLAYEDREWARDED", "REWARDAPPROVEDINFO|<RewardAmount>|<currency>", then
-// "HIDDENREWARDED". Events go, as in the plugin, by SendMessage("onAppLovinEventReceived", event)
+// stand-in logs what it does. A load finishes on the next frame (ready, "LOADEDREWARDED"; or,
+// before InitializeSdk, "LOADREWARDEDFAILED"). A shown video plays to its end on the next frame:
+// "DISPLAYEDREWARDED", "REWARDAPPROVEDINFO|1|<currency>" (an amount above 0: watched to the end),
+// then "HIDDENREWARDED". Events go, as in the plugin, by SendMessage("onAppLovinEventReceived", event)
 // to the listener object named in SetUnityAdListener.
 using System.Collections.Generic;
 using UnityEngine;
 
 public class AppLovin {
-	/// <summary>Whether the ad network has a video to give; a load fails when false. Tests may set it.</summary>
-	public static bool VideoAvailable = true;
-	/// <summary>Reward amount reported at the end of a video (above 0 means watched to the end).</summary>
-	public static double RewardAmount = 1;
 	public static string RewardCurrency = "coins";
 
 	static bool _initialized, _loading, _ready;
@@ -43,12 +39,6 @@ public class AppLovin {
 		return _ready;
 	}
 
-	/// <summary>For tests: makes a rewarded video ready now, as if a load had just finished.</summary>
-	public static void SetRewardedReady (bool ready) {
-		_ready = ready;
-		_loading = false;
-	}
-
 	public static void ShowRewardedInterstitial () {
 		if (!_ready) {
 			Debug.Log("AppLovin\tShowRewardedInterstitial: no video ready");
@@ -57,7 +47,7 @@ public class AppLovin {
 		_ready = false;
 		Debug.Log("AppLovin\tShowRewardedInterstitial: the video plays to its end");
 		Later("DISPLAYEDREWARDED");
-		Later("REWARDAPPROVEDINFO|" + RewardAmount.ToString(System.Globalization.CultureInfo.InvariantCulture) + "|" + RewardCurrency);
+		Later("REWARDAPPROVEDINFO|1|" + RewardCurrency);
 		Later("HIDDENREWARDED");
 	}
 
@@ -74,7 +64,7 @@ public class AppLovin {
 			if (ev == null) {
 				if (!_loading) continue;
 				_loading = false;
-				_ready = _initialized && VideoAvailable;
+				_ready = _initialized;
 				ev = _ready ? "LOADEDREWARDED" : "LOADREWARDEDFAILED";
 			}
 			Send(ev);

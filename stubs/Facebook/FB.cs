@@ -1,5 +1,5 @@
 // Stand-in for the Facebook SDK for Unity (Facebook.Unity): FB.Init, IsInitialized, ActivateApp,
-// LogPurchase, LogAppEvent and ShareLink. Nothing reaches Facebook; each call is logged
+// LogPurchase and ShareLink. Nothing reaches Facebook; each call is logged
 // (Debug.Log). Init completes at once. A share has no signed-in user to post it, so its callback
 // gets a cancelled result.
 using System;
@@ -14,18 +14,14 @@ namespace Facebook.Unity {
 	public interface IResult {
 		string Error { get; }
 		bool Cancelled { get; }
-		string RawResult { get; }
 	}
 
 	public interface IShareResult : IResult {
-		string PostId { get; }
 	}
 
 	class ShareResult : IShareResult {
 		public string Error { get { return null; } }
 		public bool Cancelled { get { return true; } }
-		public string RawResult { get { return "{\"cancelled\":true}"; } }
-		public string PostId { get { return null; } }
 	}
 
 	public static class FB {
@@ -43,13 +39,6 @@ namespace Facebook.Unity {
 
 		public static void LogPurchase (float logPurchase, string currency = null, Dictionary<string, object> parameters = null) {
 			Debug.Log("FB\tLogPurchase\t" + logPurchase.ToString(System.Globalization.CultureInfo.InvariantCulture) + "\t" + currency);
-		}
-
-		public static void LogAppEvent (string logEvent, float? valueToSum = null, Dictionary<string, object> parameters = null) {
-			string p = "";
-			if (parameters != null)
-				foreach (var kv in parameters) p += "\t" + kv.Key + "=" + kv.Value;
-			Debug.Log("FB\tLogAppEvent\t" + logEvent + (valueToSum.HasValue ? "\t" + valueToSum.Value : "") + p);
 		}
 
 		public static void ShareLink (Uri contentURL = null, string contentTitle = "", string contentDescription = "", Uri photoURL = null, FacebookDelegate<IShareResult> callback = null) {

@@ -29,7 +29,6 @@ namespace MTUnity {
 
 		/// <summary>Setting the user runs the permission check for that user.</summary>
 		public string UserId {
-			get { return _userId; }
 			set {
 				_userId = value;
 				CheckAuthorization();
@@ -38,10 +37,6 @@ namespace MTUnity {
 
 		public void AddListener (MTCheatListener listener) {
 			if (!_listeners.Contains(listener)) _listeners.Add(listener);
-		}
-
-		public void RemoveListener (MTCheatListener listener) {
-			_listeners.Remove(listener);
 		}
 
 		/// <summary>Checks the user's permission (always refused), keeps the answer in the local data file and tells the listeners.</summary>

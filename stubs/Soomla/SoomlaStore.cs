@@ -23,13 +23,10 @@ namespace Soomla.Store {
 	}
 
 	public static class SoomlaStore {
-		public static bool Initialized { get; private set; }
-
 		/// <summary>Takes the items of the assets into StoreInfo, then reports the store initialized.</summary>
 		public static void Initialize (IStoreAssets storeAssets) {
 			StoreInventory.DropPending();
 			StoreInfo.SetStoreAssets(storeAssets);
-			Initialized = true;
 			Debug.Log("SoomlaStore\tinitialized: version " + storeAssets.GetVersion() + ", " + StoreInfo.Items.Count + " items");
 			if (StoreEvents.OnSoomlaStoreInitialized != null) StoreEvents.OnSoomlaStoreInitialized();
 		}
@@ -64,9 +61,6 @@ namespace Soomla.Store {
 		static PurchasableVirtualItem _pending;
 		static int _pendingFrame;
 		static string _pendingPayload;
-
-		/// <summary>The market purchase waiting in the billing dialog, or null.</summary>
-		public static PurchasableVirtualItem PendingPurchase { get { return _pending; } }
 
 		/// <summary>Starts buying the item with market money: the billing dialog opens and, unpaid, is cancelled on the next frame.</summary>
 		public static void BuyItem (string itemId, string payload = "") {

@@ -52,8 +52,6 @@ namespace Soomla.Store {
 			ProductId = productId;
 			Price = price;
 		}
-
-		public override string ToString () { return ProductId; }
 	}
 
 	public class PurchaseWithMarket : PurchaseType {
@@ -61,10 +59,6 @@ namespace Soomla.Store {
 
 		public PurchaseWithMarket (string productId, double price) {
 			MarketItem = new MarketItem(productId, price);
-		}
-
-		public PurchaseWithMarket (MarketItem marketItem) {
-			MarketItem = marketItem;
 		}
 	}
 
@@ -98,10 +92,5 @@ namespace Soomla.Store {
 	public class VirtualCategory {
 		public string Name;
 		public System.Collections.Generic.List<string> GoodItemIds;
-
-		public VirtualCategory (string name, System.Collections.Generic.List<string> goodItemIds) {
-			Name = name;
-			GoodItemIds = goodItemIds;
-		}
 	}
 }

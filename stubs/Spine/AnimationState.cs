@@ -13,17 +13,7 @@ namespace Spine {
 		public float timeScale = 1;
 		public TrackEntry next;
 
-		public int TrackIndex { get { return trackIndex; } }
 		public Animation Animation { get { return animation; } }
-		public bool Loop { get { return loop; } set { loop = value; } }
-		public float Delay { get { return delay; } set { delay = value; } }
-		public float Time { get { return time; } set { time = value; } }
-		public float TimeScale { get { return timeScale; } set { timeScale = value; } }
-		public TrackEntry Next { get { return next; } }
-		/// <summary>A non-looping entry that has played its whole duration.</summary>
-		public bool IsComplete { get { return !loop && time >= animation.duration; } }
-
-		public override string ToString () { return animation.name; }
 	}
 
 	public class AnimationState {
@@ -34,10 +24,6 @@ namespace Spine {
 		public AnimationState (SkeletonData data) {
 			this.data = data;
 		}
-
-		public SkeletonData Data { get { return data; } }
-		public ExposedList<TrackEntry> Tracks { get { return tracks; } }
-		public float TimeScale { get { return timeScale; } set { timeScale = value; } }
 
 		/// <summary>
 		/// The named animation of the skeleton data. The stand-in loads no skeleton files, so a name

@@ -15,11 +15,6 @@ namespace Spine {
 			this.name = name;
 			this.parent = parent;
 		}
-
-		public int Index { get { return index; } }
-		public string Name { get { return name; } }
-		public BoneData Parent { get { return parent; } }
-		public override string ToString () { return name; }
 	}
 
 	/// <summary>Current pose of one bone; timelines move it relative to its BoneData.</summary>
@@ -36,8 +31,6 @@ namespace Spine {
 			SetToSetupPose();
 		}
 
-		public BoneData Data { get { return data; } }
-
 		public void SetToSetupPose () {
 			x = data.x;
 			y = data.y;
@@ -45,33 +38,18 @@ namespace Spine {
 			scaleX = data.scaleX;
 			scaleY = data.scaleY;
 		}
-
-		public override string ToString () { return data.name; }
 	}
 
 	/// <summary>An event key fired by an animation.</summary>
 	public class Event {
 		public string name;
 		public float time;
-
-		public Event (float time, string name) {
-			this.time = time;
-			this.name = name;
-		}
-
-		public override string ToString () { return name; }
 	}
 
 	public class SkeletonData {
 		public string name;
 		public ExposedList<BoneData> bones = new ExposedList<BoneData>();
 		public ExposedList<Animation> animations = new ExposedList<Animation>();
-
-		public BoneData FindBone (string boneName) {
-			for (int i = 0; i < bones.Count; i++)
-				if (bones.Items[i].name == boneName) return bones.Items[i];
-			return null;
-		}
 
 		public Animation FindAnimation (string animationName) {
 			for (int i = 0; i < animations.Count; i++)
@@ -96,11 +74,6 @@ namespace Spine {
 			}
 		}
 
-		public SkeletonData Data { get { return data; } }
-		public ExposedList<Bone> Bones { get { return bones; } }
-		public float R { get { return r; } set { r = value; } }
-		public float G { get { return g; } set { g = value; } }
-		public float B { get { return b; } set { b = value; } }
 		public float A { get { return a; } set { a = value; } }
 
 		/// <summary>Skins change attachments only, which this stand-in does not draw: the name is kept.</summary>

@@ -31,7 +31,6 @@ namespace Spine.Unity {
 		public Spine.Skeleton skeleton { get { Initialize(false); return _skeleton; } }
 		public Spine.Skeleton Skeleton { get { return skeleton; } }
 		public Spine.AnimationState state { get { Initialize(false); return _state; } }
-		public Spine.AnimationState AnimationState { get { return state; } }
 
 		void Awake () {
 			Initialize(false);

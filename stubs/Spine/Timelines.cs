@@ -18,8 +18,7 @@ namespace Spine {
 			this.duration = duration;
 		}
 
-		public string Name { get { return name; } }
-		public float Duration { get { return duration; } set { duration = value; } }
+		public float Duration { get { return duration; } }
 
 		/// <summary>Applies every timeline; a looping animation wraps its times into its duration.</summary>
 		public void Apply (Skeleton skeleton, float lastTime, float time, bool loop, ExposedList<Event> events, float alpha) {
@@ -68,32 +67,10 @@ namespace Spine {
 			curves = new float[(frameCount - 1) * SPAN_SIZE];
 		}
 
-		public int FrameCount { get { return curves.Length / SPAN_SIZE + 1; } }
-
 		public abstract void Apply (Skeleton skeleton, float lastTime, float time, ExposedList<Event> firedEvents, float alpha);
-
-		public void SetLinear (int frameIndex) {
-			curves[frameIndex * SPAN_SIZE] = LINEAR;
-		}
 
 		public void SetStepped (int frameIndex) {
 			curves[frameIndex * SPAN_SIZE] = STEPPED;
-		}
-
-		public float GetCurveType (int frameIndex) {
-			return curves[frameIndex * SPAN_SIZE];
-		}
-
-		/// <summary>Sets the span after key frameIndex to the Bezier with control points (cx1,cy1) and (cx2,cy2).</summary>
-		public void SetCurve (int frameIndex, float cx1, float cy1, float cx2, float cy2) {
-			int i = frameIndex * SPAN_SIZE;
-			curves[i++] = BEZIER;
-			for (int s = 1; s < BEZIER_SEGMENTS; s++) {
-				float t = (float)s / BEZIER_SEGMENTS, u = 1 - t;
-				float w1 = 3 * u * u * t, w2 = 3 * u * t * t, w3 = t * t * t;
-				curves[i++] = w1 * cx1 + w2 * cx2 + w3;
-				curves[i++] = w1 * cy1 + w2 * cy2 + w3;
-			}
 		}
 
 		/// <summary>Maps percent (0..1 of the time through the span after key frameIndex) through that span's curve.</summary>
@@ -126,8 +103,7 @@ namespace Spine {
 		protected internal int boneIndex;
 		protected internal float[] frames; // time, x, y, ...
 
-		public int BoneIndex { get { return boneIndex; } set { boneIndex = value; } }
-		public float[] Frames { get { return frames; } set { frames = value; } }
+		public int BoneIndex { set { boneIndex = value; } }
 
 		public TranslateTimeline (int frameCount)
 			: base(frameCount) {

@@ -4,13 +4,6 @@ namespace UnityEngine {
 
 	public sealed class Camera : Behaviour {
 		[SerializeField] float m_OrthographicSize = 5;
-		[SerializeField] bool m_Orthographic = true;
-
-		/// <summary>Held as set; the projection is always orthographic here.</summary>
-		public bool orthographic {
-			get { return m_Orthographic; }
-			set { m_Orthographic = value; }
-		}
 
 		public float orthographicSize {
 			get { return m_OrthographicSize; }
@@ -43,18 +36,6 @@ namespace UnityEngine {
 			float halfHeight = m_OrthographicSize;
 			float halfWidth = halfHeight * aspect;
 			return new Vector3(eye.x + (position.x * 2 - 1) * halfWidth, eye.y + (position.y * 2 - 1) * halfHeight, eye.z + position.z);
-		}
-
-		public Vector3 WorldToScreenPoint(Vector3 position) {
-			Vector3 v = WorldToViewportPoint(position);
-			return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
-		}
-
-		public Vector3 WorldToViewportPoint(Vector3 position) {
-			Vector3 eye = transform.position;
-			float halfHeight = m_OrthographicSize;
-			float halfWidth = halfHeight * aspect;
-			return new Vector3(((position.x - eye.x) / halfWidth + 1) / 2, ((position.y - eye.y) / halfHeight + 1) / 2, position.z - eye.z);
 		}
 	}
 }

@@ -15,23 +15,10 @@ namespace UnityEngine {
 			set { _gameObject.name = value; }
 		}
 
-		public string tag {
-			get { return _gameObject.tag; }
-			set { _gameObject.tag = value; }
-		}
-
-		public bool CompareTag(string tag) { return _gameObject.CompareTag(tag); }
-
-		public Component GetComponent(Type type) { return _gameObject.GetComponent(type); }
 		public T GetComponent<T>() { return _gameObject.GetComponent<T>(); }
 		public T[] GetComponents<T>() { return _gameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>(bool includeInactive = false) { return _gameObject.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return _gameObject.GetComponentsInChildren<T>(includeInactive); }
-		public T GetComponentInParent<T>() { return _gameObject.GetComponentInParent<T>(); }
-
-		public void SendMessage(string methodName) { _gameObject.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { _gameObject.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { _gameObject.SendMessage(methodName, value, options); }
 	}
 
 	public class Behaviour : Component {

@@ -5,12 +5,8 @@ namespace UnityEngine {
 
 	public static class Debug {
 		public static void Log(object message) { Console.Out.WriteLine(message ?? "Null"); }
-		public static void Log(object message, Object context) { Log(message); }
 		public static void LogWarning(object message) { Console.Out.WriteLine("Warning: " + message); }
-		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { Console.Out.WriteLine("Error: " + message); }
-		public static void LogError(object message, Object context) { LogError(message); }
-		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
 		public static void LogException(Exception exception) { Console.Out.WriteLine("Exception: " + exception); }
 	}
 }

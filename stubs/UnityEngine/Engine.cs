@@ -12,7 +12,6 @@ namespace UnityEngine {
 			public MonoBehaviour target;
 			public string method;
 			public float due;
-			public float repeat;
 		}
 
 		internal static readonly List<GameObject> Objects = new List<GameObject>();
@@ -203,14 +202,8 @@ namespace UnityEngine {
 				if (i.due > Time.time || !Invokes.Contains(i)) {
 					continue;
 				}
-				if (i.repeat > 0) {
-					i.due += i.repeat;
-				} else {
-					Invokes.Remove(i);
-				}
-				if (i.target._destroyed) {
-					Invokes.Remove(i);
-				} else if (!Call(i.target, i.method, null)) {
+				Invokes.Remove(i);
+				if (!i.target._destroyed && !Call(i.target, i.method, null)) {
 					Debug.LogError("Trying to Invoke method: " + i.target.GetType().Name + "." + i.method + " couldn't be called.");
 				}
 			}

@@ -29,14 +29,11 @@ namespace UnityEngine {
 		}
 
 		public Transform transform { get { return (Transform)components[0]; } }
-		public GameObject gameObject { get { return this; } }
 
 		public string tag {
 			get { return _tag; }
 			set { _tag = value; }
 		}
-
-		public bool CompareTag(string tag) { return _tag == tag; }
 
 		public bool activeSelf { get { return _activeSelf; } }
 
@@ -156,22 +153,6 @@ namespace UnityEngine {
 			return found.Length > 0 ? found[0] : default(T);
 		}
 
-		public T GetComponentInParent<T>() {
-			for (Transform t = transform; t != null; t = t.parent) {
-				if (t.gameObject.activeInHierarchy) {
-					T c = t.gameObject.GetComponent<T>();
-					if (c != null) {
-						return c;
-					}
-				}
-			}
-			return default(T);
-		}
-
-		public void SendMessage(string methodName) {
-			SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		}
-
 		public void SendMessage(string methodName, object value) {
 			SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
 		}
@@ -215,10 +196,6 @@ namespace UnityEngine {
 		public static GameObject FindGameObjectWithTag(string tag) {
 			GameObject[] found = FindGameObjectsWithTag(tag);
 			return found.Length > 0 ? found[0] : null;
-		}
-
-		public static GameObject FindWithTag(string tag) {
-			return FindGameObjectWithTag(tag);
 		}
 
 		public static GameObject[] FindGameObjectsWithTag(string tag) {

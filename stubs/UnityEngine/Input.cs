@@ -7,23 +7,16 @@ namespace UnityEngine {
 	public static class Input {
 		static readonly HashSet<KeyCode> _pendingKeys = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> _keys = new HashSet<KeyCode>();
-		static readonly HashSet<KeyCode> _upKeys = new HashSet<KeyCode>();
 		static Vector2? _pendingTap;
 		static bool _tapped;
 		static Vector3 _mousePosition;
 
 		public static bool GetKeyDown(KeyCode key) { return _keys.Contains(key); }
-		public static bool GetKey(KeyCode key) { return _keys.Contains(key); }
-
-		/// <summary>True in the frame after the one a key was pressed in (unless pressed again).</summary>
-		public static bool GetKeyUp(KeyCode key) { return _upKeys.Contains(key); }
 
 		public static Vector3 mousePosition { get { return _mousePosition; } }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && _tapped; }
-		public static bool GetMouseButton(int button) { return button == 0 && _tapped; }
 
 		public static int touchCount { get { return _tapped ? 1 : 0; } }
-		public static Touch[] touches { get { return _tapped ? new[] { GetTouch(0) } : new Touch[0]; } }
 
 		public static Touch GetTouch(int index) {
 			if (!_tapped || index != 0) {
@@ -37,7 +30,6 @@ namespace UnityEngine {
 
 		internal static void BeginFrame() {
 			_keys.UnionWith(_pendingKeys);
-			_upKeys.ExceptWith(_keys);
 			_pendingKeys.Clear();
 			if (_pendingTap.HasValue) {
 				_mousePosition = _pendingTap.Value;
@@ -47,8 +39,6 @@ namespace UnityEngine {
 		}
 
 		internal static void EndFrame() {
-			_upKeys.Clear();
-			_upKeys.UnionWith(_keys);
 			_keys.Clear();
 			_tapped = false;
 		}
@@ -56,7 +46,6 @@ namespace UnityEngine {
 		internal static void Reset() {
 			_pendingKeys.Clear();
 			_keys.Clear();
-			_upKeys.Clear();
 			_pendingTap = null;
 			_tapped = false;
 			_mousePosition = Vector3.zero;

@@ -12,23 +12,11 @@ namespace UnityEngine {
 
 		/// <summary>Calls the method after time seconds of scaled time, even if this is disabled or inactive.</summary>
 		public void Invoke(string methodName, float time) {
-			Engine.Invokes.Add(new Engine.PendingInvoke { target = this, method = methodName, due = Time.time + time, repeat = -1 });
-		}
-
-		public void InvokeRepeating(string methodName, float time, float repeatRate) {
-			Engine.Invokes.Add(new Engine.PendingInvoke { target = this, method = methodName, due = Time.time + time, repeat = repeatRate });
+			Engine.Invokes.Add(new Engine.PendingInvoke { target = this, method = methodName, due = Time.time + time });
 		}
 
 		public void CancelInvoke() {
 			Engine.Invokes.RemoveAll(i => i.target == (object)this);
-		}
-
-		public void CancelInvoke(string methodName) {
-			Engine.Invokes.RemoveAll(i => i.target == (object)this && i.method == methodName);
-		}
-
-		public bool IsInvoking(string methodName) {
-			return Engine.Invokes.Exists(i => i.target == (object)this && i.method == methodName);
 		}
 
 		/// <summary>Runs the routine up to its first yield now; null when the object is inactive.</summary>
@@ -52,22 +40,8 @@ namespace UnityEngine {
 			return routine is IEnumerator ? StartCoroutine((IEnumerator)routine) : null;
 		}
 
-		public void StopCoroutine(Coroutine routine) {
-			if (routine != null) {
-				routine.Stop();
-			}
-		}
-
-		public void StopCoroutine(IEnumerator routine) {
-			Engine.Coroutines.ForEach(co => { if (co.owner == this && co.routine == routine) co.Stop(); });
-		}
-
 		public void StopAllCoroutines() {
 			Engine.Coroutines.ForEach(co => { if (co.owner == this) co.Stop(); });
-		}
-
-		public static void print(object message) {
-			Debug.Log(message);
 		}
 	}
 }

@@ -16,20 +16,6 @@ namespace UnityEngine {
 			set { _name = value; }
 		}
 
-		public int GetInstanceID() { return _id; }
-
-		public static Object Instantiate(Object original) {
-			return Cloner.Instantiate(original, null, null, null);
-		}
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) {
-			return Cloner.Instantiate(original, position, rotation, null);
-		}
-
-		public static Object Instantiate(Object original, Transform parent) {
-			return Cloner.Instantiate(original, null, null, parent);
-		}
-
 		public static T Instantiate<T>(T original) where T : Object {
 			return (T)Cloner.Instantiate(original, null, null, null);
 		}
@@ -38,21 +24,10 @@ namespace UnityEngine {
 			return (T)Cloner.Instantiate(original, position, rotation, null);
 		}
 
-		public static T Instantiate<T>(T original, Transform parent) where T : Object {
-			return (T)Cloner.Instantiate(original, null, null, parent);
-		}
-
 		/// <summary>The object goes at the end of the frame in which t seconds (scaled) have passed.</summary>
 		public static void Destroy(Object obj, float t = 0) {
 			if (obj != null) {
 				Engine.ScheduleDestroy(obj, t);
-			}
-		}
-
-		/// <summary>The object goes now, with its OnDisable and OnDestroy.</summary>
-		public static void DestroyImmediate(Object obj) {
-			if (obj != null) {
-				Engine.DestroyNow(obj);
 			}
 		}
 
@@ -115,10 +90,6 @@ namespace UnityEngine {
 
 		public override int GetHashCode() {
 			return _id;
-		}
-
-		public override string ToString() {
-			return name + " (" + GetType().FullName + ")";
 		}
 	}
 }

@@ -22,11 +22,6 @@ namespace UnityEngine {
 			set { m_LocalScale = value; }
 		}
 
-		public Quaternion localRotation {
-			get { return m_LocalRotation; }
-			set { m_LocalRotation = value; }
-		}
-
 		public Quaternion rotation {
 			get { return _parent == null ? m_LocalRotation : _parent.rotation * m_LocalRotation; }
 			set { m_LocalRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value; }
@@ -44,10 +39,6 @@ namespace UnityEngine {
 		public Transform parent {
 			get { return _parent; }
 			set { SetParent(value, true); }
-		}
-
-		public Transform root {
-			get { return _parent == null ? this : _parent.root; }
 		}
 
 		public int childCount { get { return _children.Count; } }
@@ -98,10 +89,6 @@ namespace UnityEngine {
 			position += relativeTo == Space.World ? translation : rotation * translation;
 		}
 
-		public void Translate(float x, float y, float z) {
-			Translate(new Vector3(x, y, z));
-		}
-
 		/// <summary>A child by name, or a path A/B below this one, active or not.</summary>
 		public Transform Find(string name) {
 			Transform t = this;
@@ -114,24 +101,8 @@ namespace UnityEngine {
 			return t;
 		}
 
-		public bool IsChildOf(Transform parent) {
-			for (Transform t = this; t != null; t = t._parent) {
-				if (t == parent) {
-					return true;
-				}
-			}
-			return false;
-		}
-
 		public int GetSiblingIndex() {
 			return _parent == null ? 0 : _parent._children.IndexOf(this);
-		}
-
-		public void SetAsLastSibling() {
-			if (_parent != null) {
-				_parent._children.Remove(this);
-				_parent._children.Add(this);
-			}
 		}
 
 		public IEnumerator GetEnumerator() {

@@ -11,11 +11,9 @@ namespace UnityEngine {
 		readonly Task<string> _request;
 
 		public WWW(string url) {
-			this.url = url;
 			_request = Get(url);
 		}
 
-		public string url { get; private set; }
 		public bool isDone { get { return _request.IsCompleted; } }
 
 		/// <summary>Waits for the answer (or its failure); true then.</summary>

@@ -2,8 +2,8 @@
 // game's config spreadsheet. Instead of Google's online spreadsheet it reads a folder holding one
 // CSV file per worksheet, named "<worksheet title>.csv" (UTF-8, RFC 4180: fields separated by
 // commas, quoted fields may hold commas, doubled quotes and line breaks). Open it with
-// new MTSpreadsheet(folder) or MTSpreadsheet.Open(folder). Cells are addressed as "C2" or by row and
-// column counted from 1; an empty cell counts as absent, as in Google's cell feed.
+// new MTSpreadsheet(folder). Cells are addressed as "C2" or by row and column counted from 1; an
+// empty cell counts as absent, as in Google's cell feed.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -19,10 +19,6 @@ namespace MTUnity.GoogleAPI {
 
 		public MTSpreadsheet (string folder) {
 			Folder = folder;
-		}
-
-		public static MTSpreadsheet Open (string folder) {
-			return new MTSpreadsheet(folder);
 		}
 
 		/// <summary>The worksheet of that title (read once from "<title>.csv"), or null when there is no such file.</summary>
@@ -58,7 +54,6 @@ namespace MTUnity.GoogleAPI {
 		public uint ColCount { get; private set; }
 
 		public bool HasCell (int row, int col) { return GetCell(row, col) != null; }
-		public bool HasCell (string address) { return GetCell(address) != null; }
 
 		/// <summary>The cell, or null when it is empty or outside the sheet.</summary>
 		public CellEntry GetCell (int row, int col) {
@@ -75,7 +70,6 @@ namespace MTUnity.GoogleAPI {
 
 		/// <summary>The cell's text, null for an empty or absent cell.</summary>
 		public string GetStringValue (int row, int col) { return Text(GetCell(row, col)); }
-		public string GetStringValue (string address) { return Text(GetCell(address)); }
 
 		/// <summary>The cell as a number; 0 for an empty or absent cell. A decimal is cut toward zero.</summary>
 		public int GetIntValue (int row, int col) { return (int)Number(GetCell(row, col)); }
@@ -86,7 +80,6 @@ namespace MTUnity.GoogleAPI {
 
 		// (The name's spelling is the one the game calls.)
 		public ulong GetULongtValue (int row, int col) { return ULong(GetCell(row, col)); }
-		public ulong GetULongtValue (string address) { return ULong(GetCell(address)); }
 
 		static string Text (CellEntry cell) {
 			return cell == null ? null : cell.Value;

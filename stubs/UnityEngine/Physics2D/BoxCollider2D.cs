@@ -5,7 +5,7 @@ namespace UnityEngine
     {
         [SerializeField] Vector2 m_Size = new Vector2(1f, 1f);
 
-        public Vector2 size { get { return m_Size; } set { m_Size = value; } }
+        public Vector2 size { set { m_Size = value; } }
 
         internal override Vector2 LocalSize { get { return m_Size; } }
     }

@@ -3,20 +3,17 @@ namespace UnityEngine
 {
     public class Collision2D
     {
-        internal Collision2D(Collider2D self, Collider2D other)
+        internal Collision2D(Collider2D other)
         {
-            otherCollider = self;
             collider = other;
             rigidbody = other.attachedRigidbody;
         }
 
-        // The other side's collider, and this side's own.
+        // The other side's collider.
         public Collider2D collider { get; private set; }
-        public Collider2D otherCollider { get; private set; }
         public Rigidbody2D rigidbody { get; private set; }
 
         // The other side's body object when it has one, else its collider's object.
         public GameObject gameObject { get { return rigidbody != null ? rigidbody.gameObject : collider.gameObject; } }
-        public Transform transform { get { return gameObject.transform; } }
     }
 }

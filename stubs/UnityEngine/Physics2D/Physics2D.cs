@@ -13,8 +13,6 @@ namespace UnityEngine
         static readonly HashSet<(int, int)> _ignoredLayers = new HashSet<(int, int)>();
         static HashSet<(Collider2D, Collider2D)> _touching = new HashSet<(Collider2D, Collider2D)>();
 
-        public static Vector2 gravity { get { return _gravity; } set { _gravity = value; } }
-
         public static void IgnoreCollision(Collider2D collider1, Collider2D collider2, bool ignore = true)
         {
             if (ignore)
@@ -44,11 +42,6 @@ namespace UnityEngine
                 _ignoredLayers.Remove((layer1, layer2));
                 _ignoredLayers.Remove((layer2, layer1));
             }
-        }
-
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2)
-        {
-            return _ignoredLayers.Contains((layer1, layer2));
         }
 
         static bool Ignored(Collider2D a, Collider2D b)
@@ -128,8 +121,8 @@ namespace UnityEngine
                 }
                 else
                 {
-                    Send(a, "OnCollisionEnter2D", new Collision2D(a, b));
-                    Send(b, "OnCollisionEnter2D", new Collision2D(b, a));
+                    Send(a, "OnCollisionEnter2D", new Collision2D(b));
+                    Send(b, "OnCollisionEnter2D", new Collision2D(a));
                 }
             }
         }

@@ -16,8 +16,8 @@ namespace UnityEngine
         Vector2 _force;
 
         public float mass { get { return m_Mass; } set { m_Mass = value; } }
-        public float gravityScale { get { return m_GravityScale; } set { m_GravityScale = value; } }
-        public float drag { get { return m_Drag; } set { m_Drag = value; } }
+        public float gravityScale { set { m_GravityScale = value; } }
+        public float drag { set { m_Drag = value; } }
         public bool isKinematic { get { return m_IsKinematic; } set { m_IsKinematic = value; } }
         public Vector2 velocity { get { return _velocity; } set { _velocity = value; } }
 

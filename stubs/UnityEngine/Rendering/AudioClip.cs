@@ -5,11 +5,6 @@ namespace UnityEngine
     {
         AudioClip() { }
 
-        public float length { get; private set; }
-
-        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
-        {
-            return new AudioClip { name = name, length = (float)lengthSamples / frequency };
-        }
+        public float length { get; }
     }
 }

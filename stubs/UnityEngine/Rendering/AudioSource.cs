@@ -10,8 +10,8 @@ namespace UnityEngine
         bool _playing;
         float _startTime;
 
-        public AudioClip clip { get { return m_Clip; } set { m_Clip = value; } }
-        public bool loop { get { return m_Loop; } set { m_Loop = value; } }
+        public AudioClip clip { set { m_Clip = value; } }
+        public bool loop { set { m_Loop = value; } }
 
         public bool isPlaying
         {

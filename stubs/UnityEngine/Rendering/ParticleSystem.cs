@@ -15,10 +15,8 @@ namespace UnityEngine
         bool _playing;
         float _startTime;
 
-        public float duration { get { return m_Duration; } set { m_Duration = value; } }
-        public bool loop { get { return m_Loop; } set { m_Loop = value; } }
-        public bool playOnAwake { get { return m_PlayOnAwake; } set { m_PlayOnAwake = value; } }
-        public bool enableEmission { get { return m_EnableEmission; } set { m_EnableEmission = value; } }
+        public bool playOnAwake { get { return m_PlayOnAwake; } }
+        public bool enableEmission { set { m_EnableEmission = value; } }
 
         public void Play(bool withChildren = true)
         {

@@ -1,5 +1,5 @@
 // Stands in for UnityEngine.ParticleSystemRenderer: the renderer every particle system carries; its local box
-// is set by the scene builder.
+// stays empty.
 namespace UnityEngine
 {
     public class ParticleSystemRenderer : Renderer { }

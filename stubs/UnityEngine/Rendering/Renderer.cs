@@ -1,14 +1,13 @@
-// Stands in for UnityEngine.Renderer: nothing is drawn; it keeps whether it is enabled and the local box of what it
-// would draw (localBounds, set by the scene builder to the art's size), from which bounds gives the world box.
+// Stands in for UnityEngine.Renderer: nothing is drawn; it keeps whether it is enabled, and bounds gives the world
+// box of its local box (localBounds), which nothing here sets, so it stays empty.
 namespace UnityEngine
 {
     public class Renderer : Component
     {
         [SerializeField] bool m_Enabled = true;
-        [SerializeField] Bounds m_LocalBounds;
 
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
-        public virtual Bounds localBounds { get { return m_LocalBounds; } set { m_LocalBounds = value; } }
+        public virtual Bounds localBounds { get; }
 
         // The local box scaled by the lossy scale and placed at the transform (rotation ignored).
         public Bounds bounds

@@ -8,24 +8,12 @@ namespace UnityEngine.UI
         [SerializeField] RectTransform m_Viewport;
         [SerializeField] bool m_Vertical = true;
 
-        public RectTransform content { get { return m_Content; } set { m_Content = value; } }
-        // The view rect; without one the scroll rect's own rect is the view.
-        public RectTransform viewport { get { return m_Viewport; } set { m_Viewport = value; } }
-        public bool vertical { get { return m_Vertical; } set { m_Vertical = value; } }
+        public RectTransform content { set { m_Content = value; } }
+        public bool vertical { set { m_Vertical = value; } }
 
         // 0 when the content's bottom edge sits on the view's bottom edge, 1 when its top sits on the view's top.
         public float verticalNormalizedPosition
         {
-            get
-            {
-                if (m_Content == null) return 0f;
-                float vMin, vMax, cMin, cMax;
-                Extent(View, out vMin, out vMax);
-                Extent(m_Content, out cMin, out cMax);
-                float hidden = (cMax - cMin) - (vMax - vMin);
-                if (hidden <= 0f) return vMin > cMin ? 1f : 0f;
-                return (vMin - cMin) / hidden;
-            }
             set
             {
                 if (m_Content == null) return;

@@ -7,6 +7,6 @@ namespace UnityEngine.UI
         [SerializeField] TextAnchor m_Alignment = TextAnchor.UpperLeft;
 
         public virtual string text { get { return m_Text; } set { m_Text = value ?? ""; } }
-        public TextAnchor alignment { get { return m_Alignment; } set { m_Alignment = value; } }
+        public TextAnchor alignment { set { m_Alignment = value; } }
     }
 }
