@@ -299,7 +299,7 @@ public class MenuJobTests
         {
             game.Run("tap 60 60");
         }
-        Assert.Contains("OnCoded pos = ", game.Log);
+        Assert.Matches(@"OnCoded pos = \(-?\d+\.\d, -?\d+\.\d, -?\d+\.\d\),code = 2", game.Log);
         Assert.Matches(@"code entered: 22222222\s+MTCheat\tcheck user=\w+ authorized=False", game.Log);
         Assert.False(game.IsActive("CheatButton"));
         Assert.False(game.IsActive("CheatBox"));

@@ -50,47 +50,27 @@ namespace Spine {
 
 	/// <summary>
 	/// Holds, for each span between two keys, how the percent of time through it maps to the percent
-	/// of value: linear, stepped (holds the earlier key) or a cubic Bezier from (0,0) to (1,1) whose
-	/// two control points are given. A Bezier is sampled at BEZIER_SEGMENTS steps of its parameter
-	/// and read back by straight lines between those samples.
+	/// of value: linear or stepped (holds the earlier key).
 	/// </summary>
 	public abstract class CurveTimeline : Timeline {
-		public const float LINEAR = 0, STEPPED = 1, BEZIER = 2;
-		protected const int BEZIER_SEGMENTS = 10;
-		// Per span: its type, then the x,y of the BEZIER_SEGMENTS - 1 inner samples.
-		const int SPAN_SIZE = 1 + (BEZIER_SEGMENTS - 1) * 2;
+		public const float LINEAR = 0, STEPPED = 1;
 
-		float[] curves;
+		float[] curves; // one type per span
 
 		public CurveTimeline (int frameCount) {
 			if (frameCount <= 0) throw new System.ArgumentException("frameCount must be > 0: " + frameCount, "frameCount");
-			curves = new float[(frameCount - 1) * SPAN_SIZE];
+			curves = new float[frameCount - 1];
 		}
 
 		public abstract void Apply (Skeleton skeleton, float lastTime, float time, ExposedList<Event> firedEvents, float alpha);
 
 		public void SetStepped (int frameIndex) {
-			curves[frameIndex * SPAN_SIZE] = STEPPED;
+			curves[frameIndex] = STEPPED;
 		}
 
 		/// <summary>Maps percent (0..1 of the time through the span after key frameIndex) through that span's curve.</summary>
 		public float GetCurvePercent (int frameIndex, float percent) {
-			int i = frameIndex * SPAN_SIZE;
-			float type = curves[i];
-			if (type == LINEAR) return percent;
-			if (type == STEPPED) return 0;
-			i++;
-			float prevX = 0, prevY = 0;
-			for (int s = 1; s < BEZIER_SEGMENTS; s++, i += 2) {
-				float x = curves[i], y = curves[i + 1];
-				if (x >= percent) {
-					if (x == prevX) return y;
-					return prevY + (y - prevY) * (percent - prevX) / (x - prevX);
-				}
-				prevX = x;
-				prevY = y;
-			}
-			return prevY + (1 - prevY) * (percent - prevX) / (1 - prevX); // last sample to (1,1)
+			return curves[frameIndex] == LINEAR ? percent : 0;
 		}
 	}
 

@@ -1,11 +1,10 @@
-// Stands in for UnityEngine.UI.ScrollRect: moves its content up and down inside the view rect by normalized
-// position; no dragging.
+// Stands in for UnityEngine.UI.ScrollRect: moves its content up and down inside its own rect, the view, by
+// normalized position; no dragging.
 namespace UnityEngine.UI
 {
     public class ScrollRect : MonoBehaviour
     {
         [SerializeField] RectTransform m_Content;
-        [SerializeField] RectTransform m_Viewport;
         [SerializeField] bool m_Vertical = true;
 
         public RectTransform content { set { m_Content = value; } }
@@ -18,7 +17,7 @@ namespace UnityEngine.UI
             {
                 if (m_Content == null) return;
                 float vMin, vMax, cMin, cMax;
-                Extent(View, out vMin, out vMax);
+                Extent(transform as RectTransform, out vMin, out vMax);
                 Extent(m_Content, out cMin, out cMax);
                 float hidden = (cMax - cMin) - (vMax - vMin);
                 Vector3 p = m_Content.position;
@@ -26,8 +25,6 @@ namespace UnityEngine.UI
                 m_Content.position = p;
             }
         }
-
-        RectTransform View { get { return m_Viewport != null ? m_Viewport : transform as RectTransform; } }
 
         static void Extent(RectTransform rt, out float min, out float max)
         {
