@@ -256,11 +256,12 @@ public class BattleController : MonoBehaviour
             MobWaveGenerator.Instance.ReturnCreatureToPool(creature);
         }
         finalBoss.UpdateSummonProgress(summonPrecentage);
-        // Tower death is checked before the empty-wave check. If the loss path ends the battle,
-        // the next frame returns early because the state is no longer Running.
+        // Tower death is checked before the empty-wave check, and the loss path ends this frame,
+        // so a wave cleared in the same frame neither wins nor starts the next stage.
         if (!tower.GetComponent<HP>().alive)
         {
             FailToFinishLevel();
+            return;
         }
         // An empty mob table means the wave is cleared. In the tutorial, the stage only advances
         // once the tutor reports it has finished.

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using MTUnity;
 using MTUnity.GoogleAPI;
 using Google.GData.Spreadsheets;
@@ -36,10 +37,10 @@ public class Config : MonoBehaviour {
 		}
 		
 		Section section = new Section();
-		// Parsing follows the current culture, so decimal separators depend on the device locale.
-		section.min = (float)double.Parse(items[0]);
+		// The sheet writes dot decimals whatever the device locale.
+		section.min = (float)double.Parse(items[0], CultureInfo.InvariantCulture);
 		if (items.Length > 1) {
-			section.max = (float)double.Parse(items[1]);
+			section.max = (float)double.Parse(items[1], CultureInfo.InvariantCulture);
 		} else {
 			section.max = section.min;
 		}
@@ -75,7 +76,7 @@ public class Config : MonoBehaviour {
 		Type type = typeof(T);
 		for (int i = 0; i < section.Length; i++) {
 			if (type == typeof(float)) {
-				section[i] = (T)Convert.ChangeType(items[i], type);
+				section[i] = (T)Convert.ChangeType(items[i], type, CultureInfo.InvariantCulture);
 			} else if (type == typeof(int)) {
 				section[i] = (T)(object)int.Parse(items[i]);
 			}
@@ -108,7 +109,7 @@ public class Config : MonoBehaviour {
 
 		var retVal = new PropValue();
 		retVal.name = items[0];
-		retVal.value = (float)double.Parse(items[1]);
+		retVal.value = (float)double.Parse(items[1], CultureInfo.InvariantCulture);
 		return retVal;
 	}
 

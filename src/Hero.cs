@@ -133,6 +133,8 @@ public class Hero : MonoBehaviour
     {
         if (_dashing && coll.gameObject.tag == "Mob")
         {
+            // The hit lands now instead of from the dash's Invoke, so the dash hits once.
+            CancelInvoke();
             DoAttack();
             _comboAnimator.OnHit();
             
@@ -184,8 +186,8 @@ public class Hero : MonoBehaviour
 
 #region Violent Skill
     /// <summary>
-    /// The three multipliers below read different ViolentSkill fields than their names suggest;
-    /// each returns 1 while the skill is inactive.
+    /// The three multipliers below read the ViolentSkill fields of their names; each returns 1
+    /// while the skill is inactive.
     /// </summary>
     float GetSpeedTimes()
     {
@@ -224,12 +226,12 @@ public class Hero : MonoBehaviour
     }
 
     /// <summary>
-    /// Keeps the facing sign of scale.x and applies the attack multiplier; scale.x of zero would
+    /// Keeps the facing sign of scale.x and applies the scale multiplier; scale.x of zero would
     /// divide by zero.
     /// </summary>
     void UpdateScale()
     {
-        transform.localScale = new Vector3(transform.localScale.x / Mathf.Abs(transform.localScale.x), 1, 1) * GetAttackTimes();
+        transform.localScale = new Vector3(transform.localScale.x / Mathf.Abs(transform.localScale.x), 1, 1) * GetScaleTimes();
     }
 #endregion
 
@@ -331,7 +333,7 @@ public class Hero : MonoBehaviour
         if (!_direction.Equals(direction))
         {
             _direction = direction;
-            transform.localScale = new Vector3(direction.x, 1, 1) * GetAttackTimes();
+            transform.localScale = new Vector3(direction.x, 1, 1) * GetScaleTimes();
             _comboAnimator.Reset();
         }
 
@@ -355,8 +357,7 @@ public class Hero : MonoBehaviour
     }
 
     /// <summary>
-    /// Called from a collision during a dash or from the Invoke, so one dash can reach it twice;
-    /// hits only mobs still alive.
+    /// Called from a collision during a dash or else from the Invoke; hits only mobs still alive.
     /// </summary>
     void DoAttack()
     {
@@ -367,7 +368,7 @@ public class Hero : MonoBehaviour
             if (creature.hp.alive)
             {
                 DamageResultData data = DamageSystem.CountDamage(damageData);
-                // Damage is scaled by the same multiplier that scales the sprite.
+                // Damage is scaled by the skill's attack multiplier.
                 data.damageValue = data.damageValue * GetAttackTimes();
                 creature.TakeHit(data, gameObject);
             }

@@ -26,10 +26,13 @@ public class LangConfig : Config {
 		}
 	}
 
+	/// <summary>
+	/// English from the start, so a Get that runs before Awake finds the texts too.
+	/// </summary>
 	public string CurrentLangCode {
 		get;
 		set;
-	}
+	} = "en";
 
 	private void Awake() {
 		// Get can run before Awake, so both paths build the lookup on demand.

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class MTAdManager : MonoBehaviour {
@@ -33,7 +34,7 @@ public class MTAdManager : MonoBehaviour {
 		// counts as a finished view and anything else as an interrupted one.
 		if (ev.Contains ("REWARDAPPROVEDINFO")) {
 			string[] arr = ev.Split ('|');
-			double amount = double.Parse (arr [1]);
+			double amount = double.Parse (arr [1], CultureInfo.InvariantCulture);
 
 			if (_currListener != null) {
 				if (amount > 0) {
@@ -57,6 +58,8 @@ public class MTAdManager : MonoBehaviour {
 			// ready next time.
 			AppLovin.LoadRewardedInterstitial ();
 		} else if (ev.Contains ("HIDDENREWARDED")) {
+			// A video closed with no reward event frees the slot for the next request too.
+			_currListener = null;
 			AppLovin.LoadRewardedInterstitial ();
 		}
 	}

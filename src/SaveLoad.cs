@@ -29,13 +29,15 @@ public static class SaveLoad {
 
 	public static void Save() {
 		BinaryFormatter bf = new BinaryFormatter();
-		// File.Create overwrites any existing save file. A failure in Serialize leaves the stream
-		// open and the file partly written.
+		// File.Create overwrites any existing save file. A failure in Serialize leaves the file
+		// partly written, and the stream is closed all the same.
 		FileStream file = File.Create(Application.persistentDataPath + fileName);
-
-		UserData data = User.Instance.SaveData();
-		bf.Serialize(file, data);
-		file.Close();
+		try {
+			UserData data = User.Instance.SaveData();
+			bf.Serialize(file, data);
+		} finally {
+			file.Close();
+		}
 	}
 
 	public static UserData Load() {
@@ -48,9 +50,12 @@ public static class SaveLoad {
 			FileStream file = File.Open(Application.persistentDataPath + fileName, FileMode.Open);
 
 			// A corrupt file or an unexpected type throws here; the exception is not caught in
-			// this method.
-			data = (UserData)bf.Deserialize(file);
-			file.Close();
+			// this method, and the stream is closed all the same.
+			try {
+				data = (UserData)bf.Deserialize(file);
+			} finally {
+				file.Close();
+			}
 		} else {
 			// first login
 			data = CreateDefaultUserData();
@@ -177,6 +182,9 @@ public class UserData {
 	public string weaponLevels;
 	public string skillLevels;
 	public string levelPassRecords;
+	// Relic keys joined by ','; save files written before it load with none.
+	[OptionalField]
+	public string relicsKeys;
 	
 	public bool isOpenGotDailyDiamondAward;
 }

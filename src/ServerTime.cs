@@ -75,11 +75,11 @@ public class ServerTime : MonoBehaviour {
 	private IEnumerator CheckTimeByHttp() {
 		WWW www = new WWW(_serverURL);
 		yield return www;
-		if (string.IsNullOrEmpty(www.error)) {
+		long seconds;
+		// The response body must be whole epoch seconds; other text counts as a failed request.
+		if (string.IsNullOrEmpty(www.error) && long.TryParse(www.text, out seconds)) {
 			_valueable = true;
-			// The response body must be whole epoch seconds; other text throws, and then no
-			// handlers are notified.
-			_delateTime = long.Parse(www.text) - (double)Time.unscaledTime;
+			_delateTime = seconds - (double)Time.unscaledTime;
 			Debug.Log("CheckTime\t_delateTime=" + _delateTime);
 			foreach (ServerTimeEventHandle handle in _handles) {
 				handle.ValueableChange(true);

@@ -19,6 +19,8 @@ public class UIAwardBox : UIBox
             duration = defaultDuration;
         Show();
         UpdateUI(type, value);
+        // A box still open from an earlier award gets the new award's full duration.
+        StopAllCoroutines();
         StartCoroutine(DelayClose(duration));
     }
 

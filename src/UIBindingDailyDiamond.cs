@@ -31,6 +31,11 @@ public class UIBindingDailyDiamond : MonoBehaviour,MTSoomlaStoreIAPListener
 	    UpdateUI();
     }
 
+    void OnDestroy()
+    {
+        UIData.RemoveListener(UIDataProp.DailyDiamond, OnDailyDiamondChange);
+    }
+
     void UpdateUI()
     {
         DailyDiamondStatus status = _user.GetDailyDiamondStatus();

@@ -19,10 +19,7 @@ public class UICheatView : MonoBehaviour {
         }
     }
 
-    /// <summary>
-    /// Unity does not call a method named Destroy, so this unsubscribe is not run by the engine.
-    /// </summary>
-    void Destroy()
+    void OnDestroy()
     {
         if (mtCheatView != null)
         {

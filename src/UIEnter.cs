@@ -88,13 +88,18 @@ public class UIEnter : MonoBehaviour
         // Starts on the user's level and tells LevelController so Play enters that level.
         SetCurrLevel(_user.Level, true);
 
-        // These listeners are never removed.
         UIData.AddListener(UIDataProp.MaxLevelPassed, OnUserMaxLevelPassed);
         UIData.AddListener(UIDataProp.CurrentLife, OnUserCurrentLifeChange);
         Tracker.Instance.TrackEnterMap(true);
 
         // Fixes the camera zoom for this screen. Other screens may change it.
         Camera.main.orthographicSize = 9.593f;
+    }
+
+    void OnDestroy()
+    {
+        UIData.RemoveListener(UIDataProp.MaxLevelPassed, OnUserMaxLevelPassed);
+        UIData.RemoveListener(UIDataProp.CurrentLife, OnUserCurrentLifeChange);
     }
 
     void OnEnable()

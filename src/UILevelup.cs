@@ -17,6 +17,11 @@ public class UILevelup : MonoBehaviour {
         UIData.AddListener(UIDataProp.CurrentLife, OnUserCurrentLifeChange);
     }
 
+    void OnDestroy()
+    {
+        UIData.RemoveListener(UIDataProp.CurrentLife, OnUserCurrentLifeChange);
+    }
+
     public void OnPlayClicked()
     {
         GameController.Instance.EnterBattle();

@@ -38,6 +38,11 @@ public class UIMultiFunc : MonoBehaviour, MTAdManagerRewardListener {
         rect.localScale = rect.localScale * (ratio / prefabRatio);
     }
 
+    void OnDestroy()
+    {
+        UIData.RemoveListener(UIDataProp.CurrentLife, OnUserCurrentLifeChange);
+    }
+
     void OnEnable()
     {
         UpdateButtons();

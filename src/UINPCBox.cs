@@ -35,13 +35,14 @@ public class UINPCBox : UIBox
 
     public void OnOKClicked()
     {
-        // Closes first so the callback may open another box. The callback is cleared so it fires
-        // only once.
+        // Closes first so the callback may open another box. The callback is cleared before it
+        // runs, so it fires only once and a callback it sets by reopening this box stays.
         Close();
-        if (_onOK != null)
+        System.Action onOK = _onOK;
+        _onOK = null;
+        if (onOK != null)
         {
-            _onOK();
-            _onOK = null;
+            onOK();
         }
     }
 }

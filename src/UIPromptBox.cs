@@ -30,16 +30,18 @@ public class UIPromptBox : UIBox
     }
 
     /// <summary>
-    /// Any close, not only the OK button, runs the callback once before hiding.
+    /// Any close, not only the OK button, runs the callback once after hiding, so the callback may
+    /// open this box again with a callback of its own.
     /// </summary>
     public override void Close()
     {
-        if (_onClose != null)
-        {
-            _onClose();
-            _onClose = null;
-        }
-
+        Action onClose = _onClose;
+        _onClose = null;
         base.Close();
+
+        if (onClose != null)
+        {
+            onClose();
+        }
     }
 }

@@ -23,6 +23,11 @@ public class UIShopItemCoinNormal : MonoBehaviour
         UpdateUI();
         UIData.AddListener(UIDataProp.HeroLevel, OnHeroLevelChange);
 	}
+
+    void OnDestroy()
+    {
+        UIData.RemoveListener(UIDataProp.HeroLevel, OnHeroLevelChange);
+    }
 	
 	/// <summary>
 	/// Rebuilds the icon and texts; it is called again on every hero level change because the coin

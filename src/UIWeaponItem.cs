@@ -41,6 +41,12 @@ public class UIWeaponItem : MonoBehaviour {
 		UIData.AddListener(UIDataProp.CurrentWeaponType, OnUserCurrentWeaponTypeChange);
 	}
 
+	void OnDestroy() {
+		UIData.RemoveListener(UIDataProp.WeaponPieces, OnUserWeaponPieceChange);
+		UIData.RemoveListener(UIDataProp.HeroLevel, OnUserHeroLevelChange);
+		UIData.RemoveListener(UIDataProp.CurrentWeaponType, OnUserCurrentWeaponTypeChange);
+	}
+
 	/// <summary>
 	/// Order of checks matters: the hero level lock wins over ownership, so an owned weapon still
 	/// shows as locked while the hero level is below the skill's limit. Level 0 means not owned.

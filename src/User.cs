@@ -123,7 +123,8 @@ public sealed class User
     public void CostCoin(ulong num, SystemItem item, OtherCostSourceVia via)
     {
         Tracker tracker = Tracker.Instance;
-        ulong newCoin = _coin - num;
+        // A cost above the balance empties it; the unsigned subtraction would wrap.
+        ulong newCoin = num > _coin ? 0 : _coin - num;
         // Tracking receives the balance before the cost is applied.
         tracker.TrackUseGoods(SystemItemType.Coin, _coin, num);
         tracker.TrackOtherCost(item, _coin, newCoin, via);
@@ -553,6 +554,7 @@ public sealed class User
             return false;
 
         _havingRelicsKey.Add(key);
+        Dirty = true;
         return true;
     }
 
@@ -681,7 +683,7 @@ public sealed class User
     public void CostWeaponPieces(ulong num, SystemItem item, OtherCostSourceVia via)
     {
         Tracker tracker = Tracker.Instance;
-        ulong newWeaponPieces = _weaponPieces - num;
+        ulong newWeaponPieces = num > _weaponPieces ? 0 : _weaponPieces - num;
         tracker.TrackUseGoods(SystemItemType.WeaponPiece, _weaponPieces, num);
         tracker.TrackOtherCost(item, _weaponPieces, newWeaponPieces, via);
         UpdateWeaponPieces(newWeaponPieces);
@@ -863,6 +865,7 @@ public sealed class User
             weaponLevels = SaveLoad.SerializeIntDictionary<int>(_weaponTypeLevels),
             skillLevels = SaveLoad.SerializeIntDictionary<HeroSkillType>(_heroSkills),
             levelPassRecords = SaveLoad.SerializeIntDictionary<int>(_levelPassRecord),
+            relicsKeys = string.Join(",", _havingRelicsKey.ToArray()),
 
             isOpenGotDailyDiamondAward = _isOpenGotDailyDiamondAward
         };
@@ -899,6 +902,7 @@ public sealed class User
         _weaponTypeLevels = SaveLoad.DeserializeIntDictionary<int>(ud.weaponLevels);
         _heroSkills = SaveLoad.DeserializeIntDictionary<HeroSkillType>(ud.skillLevels);
         _levelPassRecord = SaveLoad.DeserializeIntDictionary<int>(ud.levelPassRecords);
+        _havingRelicsKey = string.IsNullOrEmpty(ud.relicsKeys) ? new List<string>() : new List<string>(ud.relicsKeys.Split(','));
 
         // Must come after _heroSkills is replaced, or the unlocks would be overwritten by the
         // loaded dictionary.

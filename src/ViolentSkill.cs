@@ -42,6 +42,11 @@ public class ViolentSkill : MonoBehaviour
         UIData.AddListener(UIDataProp.HeroSkillLevel, OnUserSkillLevelChange);
     }
 
+    void OnDestroy()
+    {
+        UIData.RemoveListener(UIDataProp.HeroSkillLevel, OnUserSkillLevelChange);
+    }
+
     void UpdateDate()
     {
         int level = User.Instance.GetHeroSkillLevel(HeroSkillType.Enrage);

@@ -90,6 +90,13 @@ public class BattleJobTests
         Assert.Equal("Notice", game.Text("UIPromptBox/Title"));
         Assert.Equal("Clear the previous level to unlock this one.", game.Text("UIPromptBox/Content"));
         game.Click("UIPromptBox/OKButton");
+        // A notice closed opens the next notice from its callback, and that one's callback runs.
+        bool read = false;
+        GameController.ShowMessage("1", "first", () => GameController.ShowMessage("2", "second", () => read = true));
+        game.Click("UIPromptBox/OKButton");
+        Assert.Equal("second", game.Text("UIPromptBox/Content"));
+        game.Click("UIPromptBox/OKButton");
+        Assert.True(read);
 
         game.Click("UIEnter/PrevButton");
         game.Click("UIEnter/PrevButton");
@@ -143,6 +150,9 @@ public class BattleJobTests
     public void LostBattleOffersResurrectionThenFailsWithTheFinalBossAndReplays()
     {
         using var game = new TestGame();
+        // No stone falls in this game's first turns, so the fall offers the video and the diamonds.
+        ResurrectionManager.Instance.minTurnGap = ResurrectionManager.Instance.maxTurnGap = 5;
+        ResurrectionManager.Instance.UpdateGenerateTurn();
         game.Click("UIEnter/PlayButton");
         Fight(game, () => BattleController.instance.state == GameState.Finished, 120);
         game.Click("UIEnd/NextButton");
@@ -183,6 +193,19 @@ public class BattleJobTests
         Assert.Equal(1, TowerBar());
         Assert.Equal(GameState.Running, BattleController.instance.state);
         Assert.Equal(lives, game.Text("TopBar/CurrentLifeButton/CurrentLife"));
+
+        // The tower falls in the frame in which the wave's last mob goes: the battle is lost, and
+        // no next wave comes.
+        Assert.True(game.WaitUntil(() => MobPositions().Count > 0, 10), "no mob in the replay");
+        int wave = MobWaveGenerator.Instance.CurrentWave;
+        foreach (GameObject mob in BattleController.instance.GetCanAsTargetMobs())
+        {
+            mob.GetComponent<Creature>().TakeHit(new DamageResultData(1e6f, true), null);
+        }
+        BattleController.instance.tower.GetComponent<HP>().TakeHit(1e6f);
+        game.Wait(0.1f);
+        Assert.Equal("FAILED", game.Text("UIEnd/Title"));
+        Assert.Equal(wave, MobWaveGenerator.Instance.CurrentWave);
     }
 
     [Fact]
@@ -248,6 +271,13 @@ public class BattleJobTests
 
         Fight(game, TutorialOver, 20);
         Assert.Contains("\tOperation\t3", game.Log);
+        // A tutor box whose OK opens the next box: the next OK runs the next callback.
+        bool read = false;
+        GameController.ShowNPCBox("first", () => GameController.ShowNPCBox("second", () => read = true));
+        game.Click("UINPCBox/OKButton");
+        Assert.Equal("second", game.Text("UINPCBox/SmallPanel/SmallText"));
+        game.Click("UINPCBox/OKButton");
+        Assert.True(read);
         Assert.False(game.IsActive("TutorClick(Clone)"));
         Assert.Equal("Stage 1", game.Text("StagePanel/StageText"));
     }

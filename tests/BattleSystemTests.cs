@@ -256,10 +256,12 @@ public class BattleSystemTests
             {
                 spawn("YetiKing", 13, 24, 10000, 0.06f);
             }
-            // The hero strikes the brute while it stands, then waits in the Blade Master's reach.
-            float x = mobs["brute"].hp.alive ? mobs["brute"].transform.position.x : bossX[0] - 1.5f;
+            // The hero strikes the brute as often as he can while it stands, then waits in the
+            // Blade Master's reach.
+            bool brute = mobs["brute"].hp.alive;
+            float x = brute ? mobs["brute"].transform.position.x : bossX[0] - 1.5f;
             float dx = x - BattleController.instance.player.transform.position.x;
-            game.Run(Mathf.Abs(dx) < 0.5f ? "wait 0" : dx > 0 ? "key RightArrow" : "key LeftArrow");
+            game.Run(!brute && Mathf.Abs(dx) < 0.5f ? "wait 0" : dx > 0 ? "key RightArrow" : "key LeftArrow");
         }
         var missing = new List<string>(acts.Keys);
         missing.RemoveAll(seen.Contains);

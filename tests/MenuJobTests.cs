@@ -1,5 +1,7 @@
 using System;
+using System.Globalization;
 using System.Threading;
+using MTUnity;
 using Soomla.Store;
 using Spine;
 using Spine.Unity;
@@ -147,8 +149,30 @@ public class MenuJobTests
         using var game = new TestGame();
         game.Click("SettingButton");
         Assert.Equal("PLAY", game.Text("FreeCoinsButton/Countdown"));
-        game.Click("FreeCoinsButton");
+        // A video closed before its reward (the SDK, started afresh, sends no reward event) pays
+        // nothing, and the next one plays.
+        GameObject ads = SingleObject.Get<MTAdManager>().gameObject;
+        Assert.True(Program.Click("FreeCoinsButton"));
+        AppLovin.InitializeSdk();
+        ads.SendMessage("onAppLovinEventReceived", "HIDDENREWARDED");
         game.Wait(0.1f);
+        Assert.Equal(300UL, User.Instance.Coin);
+        // The reward event pays at once, its amount read with a dot decimal where the locale
+        // writes a comma.
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("fr-FR");
+        try
+        {
+            Assert.True(Program.Click("FreeCoinsButton"));
+            ads.SendMessage("onAppLovinEventReceived", "REWARDAPPROVEDINFO|0.5|coins");
+            Assert.Equal(350UL, User.Instance.Coin);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
+        game.Wait(0.1f);
+        Assert.False(game.IsActive("UIPromptBox"));
         // 50 coins at hero level 1, then 5 minutes to wait.
         Assert.Equal("+ 50 Coin", game.Text("UIAwardBox/Desc"));
         Assert.Equal(350UL, User.Instance.Coin);
@@ -301,6 +325,12 @@ public class MenuJobTests
         }
         Assert.Matches(@"OnCoded pos = \(-?\d+\.\d, -?\d+\.\d, -?\d+\.\d\),code = 2", game.Log);
         Assert.Matches(@"code entered: 22222222\s+MTCheat\tcheck user=\w+ authorized=False", game.Log);
+        // Without its view, a tap shows no click effect; the code is still read.
+        UnityEngine.Object.Destroy(UnityEngine.Object.FindObjectOfType<UICheatView>());
+        game.Wait(0.1f);
+        int effects = game.Log.Split("OnCoded").Length;
+        game.Run("tap 60 60");
+        Assert.Equal(effects, game.Log.Split("OnCoded").Length);
         Assert.False(game.IsActive("CheatButton"));
         Assert.False(game.IsActive("CheatBox"));
         Assert.Equal(300UL, User.Instance.Coin);
@@ -319,6 +349,12 @@ public class MenuJobTests
         // A fixed caption, common.locked, by its UIBindingLang.
         Assert.Equal("common.locked", GameObject.Find("UIEnter/LockButton/Text").GetComponent<UIBindingLang>().key);
         Assert.Equal("Locked", game.Text("UIEnter/LockButton/Text"));
+        // A sheet read before its object wakes finds the texts too.
+        GameObject asleep = new GameObject("Texts");
+        asleep.SetActive(false);
+        LangConfig early = asleep.AddComponent<LangConfig>();
+        early.items = LangConfig.Instance.items;
+        Assert.Equal("Green Meadow", early.Get("gate.name.1"));
     }
 
     [Fact]

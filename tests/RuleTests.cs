@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -11,8 +12,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The rules the jobs rest on: mob action tables, buffs, awards, the save file, config cells and
-/// the small helpers.
+/// The rules the jobs rest on: mob action tables, buffs, awards, the save file, config cells, the
+/// UI data listeners and the small helpers.
 /// </summary>
 public class RuleTests
 {
@@ -156,11 +157,15 @@ public class RuleTests
         Assert.False(game.IsActive("UIAwardBox"));
         Assert.Equal(coins + 85, user.Coin);
 
-        // Hearts stop at 99; diamonds stop at 0.
+        // Hearts stop at 99; diamonds, coins and pieces stop at 0.
         user.GetAwardsWithCheckNoticeBox(new SystemItem(SystemItemType.Heart, 200), GotGoodsSourceVia.Shop);
         Assert.Equal(99, user.CurrentLife);
         user.CostDiamond(user.Diamond + 10, new SystemItem(SystemItemType.Coin, 1), CostDiamondSourceVia.BuyCoin);
         Assert.Equal(0, user.Diamond);
+        user.CostCoin(user.Coin + 10, new SystemItem(SystemItemType.Coin, 1), OtherCostSourceVia.TeamLevelUP);
+        Assert.Equal(0UL, user.Coin);
+        user.CostWeaponPieces(user.WeaponPieces + 10, new SystemItem(SystemItemType.WeaponPiece, 1), OtherCostSourceVia.WeaponLevelUP);
+        Assert.Equal(0UL, user.WeaponPieces);
     }
 
     [Fact]
@@ -176,12 +181,13 @@ public class RuleTests
         Assert.InRange(user.SecondsPassedSinceLifeUpdated, 99, 110);
     }
 
-    /// <summary>A time server as stubs/TimeServer, answering Now as Unix seconds.</summary>
+    /// <summary>A time server as stubs/TimeServer, answering Now as Unix seconds, or Body when set.</summary>
     sealed class TimeServer : IDisposable
     {
         readonly HttpListener _listener = new HttpListener();
         public readonly string Url;
         public long Now;
+        public string Body;
 
         public TimeServer()
         {
@@ -201,7 +207,7 @@ public class RuleTests
                 while (true)
                 {
                     HttpListenerContext context = await _listener.GetContextAsync();
-                    byte[] body = System.Text.Encoding.ASCII.GetBytes(Now.ToString());
+                    byte[] body = System.Text.Encoding.ASCII.GetBytes(Body ?? Now.ToString());
                     context.Response.OutputStream.Write(body, 0, body.Length);
                     context.Response.Close();
                 }
@@ -229,10 +235,19 @@ public class RuleTests
     [Fact]
     public void TheNextDailyClaimOpensAtTheServersMidnight()
     {
+        // An answer that is not a time leaves server time unknown, and the game asks again.
+        using var server = new TimeServer { Body = "<html>busy</html>" };
+        string url = Environment.GetEnvironmentVariable("SERVER_TIME_URL");
+        Environment.SetEnvironmentVariable("SERVER_TIME_URL", server.Url);
         using var game = new TestGame();
-        using var server = new TimeServer();
+        Environment.SetEnvironmentVariable("SERVER_TIME_URL", url);
+        game.Wait(0.5f);
+        Assert.False(ServerTime.Instance.Valueable);
         User user = User.Instance;
         long evening = new DateTimeOffset(2024, 3, 1, 18, 0, 0, TimeSpan.Zero).ToUnixTimeSeconds();
+        server.Body = null;
+        server.Now = evening;
+        Assert.True(game.WaitUntil(() => ServerTime.Instance.Valueable, 3), "no second request");
         server.Set(game, evening);
         user.IsOpenGotDailyDiamondAward = true;
         user.GotDailyDiamondAward();
@@ -256,6 +271,7 @@ public class RuleTests
             u => Math.Round(Helper.GetUTCTimestamp(u.LastLifeUpdatedTime)),
             u => u.LastFreeCoinsTime, u => u.CurrWeaponType, u => u.GetWeaponLevel(2), u => u.GetWeaponLevel(4),
             u => u.GetHeroSkillLevel(HeroSkillType.Freeze), u => u.GetLevelPassedTimes(1), u => u.GetLevelPassedTimes(2),
+            u => u.HavingRelicsKey("amulet") && u.HavingRelicsKey("crown"),
             u => { u.DailyDiamondAwardTick(); return u.GetDailyDiamondStatus() != DailyDiamondStatus.Buy; } };
         object[] saved;
         string home;
@@ -280,6 +296,8 @@ public class RuleTests
             user.Bgm = false;
             user.ResetFreeCoinsCountdown();
             user.IsOpenGotDailyDiamondAward = true;
+            user.AddRelics("amulet");
+            user.AddRelics("crown");
             saved = Array.ConvertAll(kept, k => k(user));
             SaveLoad.Save();
             home = game.Home;
@@ -332,6 +350,51 @@ public class RuleTests
         Assert.Null(Config.ParsePropValue(Cell("hp 20 30")));
         Assert.Null(Config.ParsePropValue((CellEntry)null));
         Assert.Throws<FormatException>(() => Config.ParsePropValue(Cell("hp x")));
+
+        // The sheet's dot decimals read the same on a device whose locale writes a comma.
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("fr-FR");
+        try
+        {
+            Assert.Equal(1.5f, Config.ParseSection(Cell("0.5 1.5")).max);
+            Assert.Equal(new[] { 0.5f }, Config.ParseArray<float>(Cell("0.5")));
+            Assert.Equal(0.5f, Config.ParsePropValue(Cell("hp,0.5")).value);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
+    }
+
+    [Fact]
+    public void ObjectsThatGoTakeTheirListenersWithThem()
+    {
+        using var game = new TestGame();
+        // Every screen once: the map, the menu, the upgrades, the weapons, the shop and a battle.
+        User.Instance.SaveGameProgress(2, 1);
+        game.Click("UIEnter/NextButton");
+        game.Click("UIEnter/PlayButton");
+        game.Wait(0.5f);
+        game.Click("PauseButton");
+        game.Click("UIPauseBox/ExitButton");
+        game.Click("ReturnButton");
+        game.Click("UpgradeButton");
+        game.Click("WeaponBoxButton");
+        game.Click("UIWeaponBox/CloseButton");
+        game.Click("CoinButton");
+        // A scene load takes every object with it.
+        foreach (Transform t in UnityEngine.Object.FindObjectsOfType(typeof(Transform), true))
+        {
+            if (t.parent == null)
+            {
+                UnityEngine.Object.Destroy(t.gameObject);
+            }
+        }
+        Engine.RunFrame(Program.Frame);
+        var callbacks = (Dictionary<UIDataProp, UIBindingCallback>)typeof(UIData)
+            .GetField("_callbacks", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
+        var left = callbacks.Values.Where(c => c != null).SelectMany(c => c.GetInvocationList()).Select(d => d.Target.GetType().Name).Distinct();
+        Assert.Empty(left);
     }
 
     [Fact]
@@ -345,8 +408,16 @@ public class RuleTests
         Hero hero = BattleController.instance.player.GetComponent<Hero>();
         hero.GetComponent<ViolentSkill>().Active = true;
         game.Wait(0.1f);
-        // Lv.2 deals 160% damage; the hero grows by the multiplier his strikes deal.
-        Assert.Equal(1.6f, Mathf.Abs(hero.transform.localScale.x), 3);
+        // The hero grows by the skill's scale; Lv.2 deals 160% damage.
+        Assert.Equal(1.5f, Mathf.Abs(hero.transform.localScale.x), 3);
+        // A mob standing in the way of a dash takes one enraged strike (10 at hero Lv.1) from it.
+        Transform holder = BattleController.instance.mobHolder.transform;
+        MobWaveGenerator.Instance.SpawnMobBatch(0, new Vector2(hero.transform.position.x + 1.5f, -4), 0, 1, 1, new MobBasicInfo(1000, 0, 1, 0, 0), 0, false);
+        Creature mob = holder.GetChild(holder.childCount - 1).GetComponent<Creature>();
+        game.Wait(0.5f);
+        game.Run("key RightArrow");
+        game.Wait(0.5f);
+        Assert.Equal(16f, (1 - mob.hp.bar.progress) * 1000, 2);
     }
 
     [Fact]
