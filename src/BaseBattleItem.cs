@@ -74,7 +74,7 @@ public class BaseBattleItem : MonoBehaviour
         _selfDestroyTime     -= Time.deltaTime;
         if (_selfDestroyTime < 0)
         {
-            SelfDestory();
+            SelfDestroy();
         }
         else if (_selfDestroyTime < _disappearDuration)
         {
@@ -92,7 +92,7 @@ public class BaseBattleItem : MonoBehaviour
         if (col.gameObject.name == "Hero")
             OnGetCollected();
     }
-    protected virtual void SelfDestory()
+    protected virtual void SelfDestroy()
     {
         BattleItemGenerator.Instance.RemoveBattleItem(gameObject);
     }

@@ -32,7 +32,7 @@ public class BlackHoleSkill : MonoBehaviour
     /// Loads damage rate and duration from the Black Hole skill level; at level 0 the inspector
     /// values remain.
     /// </summary>
-    void UpdateDate()
+    void UpdateData()
     {
         int level = User.Instance.GetHeroSkillLevel(HeroSkillType.BlackHole);
         if (level > 0)
@@ -49,7 +49,7 @@ public class BlackHoleSkill : MonoBehaviour
     /// </summary>
     public void ReleaseSkill(DamageData damageData)
     {
-        UpdateDate();
+        UpdateData();
         _damageData = damageData;
 
         Vector2 direction = GetComponent<Hero>().Direction;

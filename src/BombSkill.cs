@@ -37,7 +37,7 @@ public class BombSkill : MonoBehaviour
     void Awake()
     {
         Active = false;
-        UpdateDate();
+        UpdateData();
 
         UIData.AddListener(UIDataProp.HeroSkillLevel, OnUserSkillLevelChange);
     }
@@ -47,7 +47,7 @@ public class BombSkill : MonoBehaviour
         UIData.RemoveListener(UIDataProp.HeroSkillLevel, OnUserSkillLevelChange);
     }
 
-    void UpdateDate()
+    void UpdateData()
     {
         int level = User.Instance.GetHeroSkillLevel(HeroSkillType.Explosion);
         if (level > 0)
@@ -61,7 +61,7 @@ public class BombSkill : MonoBehaviour
 
     void OnUserSkillLevelChange(object value)
     {
-        UpdateDate();
+        UpdateData();
     }
 
     void Update()

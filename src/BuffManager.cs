@@ -130,7 +130,7 @@ public class BuffManager : MonoBehaviour
         return GetBuff(type) != null;
     }
 
-    public bool IsStuned()
+    public bool IsStunned()
     {
         // Float also counts as stunned.
         return HasBuffActionType(BuffActionType.Stun) || HasBuffActionType(BuffActionType.Float);

@@ -42,7 +42,7 @@ public class CdController
 		_activeTime = 0;
 	}
 
-	public float GetProgess ()
+	public float GetProgress ()
 	{
 		// A zero or negative speed freezes the cooldown at no progress.
 		if (_speed <= 0f) {
@@ -58,14 +58,14 @@ public class CdController
 
 	public float GetTimeLeft ()
 	{
-		// Speed is not applied here, so this and GetProgess disagree whenever speed is not 1.
+		// Speed is not applied here, so this and GetProgress disagree whenever speed is not 1.
 		return timeLength - (Time.time - _activeTime);
 	}
 
 	public bool Finished ()
 	{
 		// An inactive timer never reports finished, whatever time has passed.
-		return Active && GetProgess () >= 1;
+		return Active && GetProgress () >= 1;
 	}
 
 	public void StartCount(float tLength) {

@@ -262,7 +262,7 @@ public class Creature : MonoBehaviour
 
     void Update()
     {
-        if (_removing || _currentActions.Count == 0 || _buffManager.IsStuned())
+        if (_removing || _currentActions.Count == 0 || _buffManager.IsStunned())
         {
             return;
         }
@@ -295,7 +295,7 @@ public class Creature : MonoBehaviour
             running.ReEnter();
             return true;
         }
-        if (_removing || _buffManager.IsStuned())
+        if (_removing || _buffManager.IsStunned())
         {
             return false;
         }

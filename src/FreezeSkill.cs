@@ -15,7 +15,7 @@ public class FreezeSkill : MonoBehaviour
     /// Loads the rates and the duration from the Freeze skill level; at level 0 the inspector
     /// values remain.
     /// </summary>
-    void UpdateDate()
+    void UpdateData()
     {
         int level = User.Instance.GetHeroSkillLevel(HeroSkillType.Freeze);
         if (level > 0)
@@ -30,7 +30,7 @@ public class FreezeSkill : MonoBehaviour
 
     public void ReleaseSkill(DamageData damageData)
     {
-        UpdateDate();
+        UpdateData();
 
         ArrayList mobs = BattleController.instance.GetCanAsTargetMobs();
         for (int i = 0; i < mobs.Count; i++)

@@ -111,7 +111,7 @@ public class Helper {
 		return new DateTime(time.Year, time.Month, time.Day);
 	}
 
-	public static TimeSpan GetIgnoreMillSecondsTimeSpan(TimeSpan tp) {
+	public static TimeSpan GetIgnoreMillisecondsTimeSpan(TimeSpan tp) {
 		return new TimeSpan(tp.Days, tp.Hours, tp.Minutes, tp.Seconds);
 	}
 }

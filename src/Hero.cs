@@ -305,7 +305,7 @@ public class Hero : MonoBehaviour
     /// </summary>
     public void Attack(Vector2 direction)
     {
-        if(_buffMan.IsStuned())
+        if(_buffMan.IsStunned())
         {
             return;
         }

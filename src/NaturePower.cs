@@ -19,14 +19,14 @@ public class NaturePower : MonoBehaviour
     public event EndDelegate endDelegate;
 
     /// <summary>
-    /// Starts the duration timer before UpdateDate sets its length from skill level.
+    /// Starts the duration timer before UpdateData sets its length from skill level.
     /// </summary>
     public void Trigger()
     {
         skillCd.Active = true;
         skillCd.UpdateActiveTime();
 
-        UpdateDate();
+        UpdateData();
     }
 
     void OnTriggerEnter2D(Collider2D collider)
@@ -53,7 +53,7 @@ public class NaturePower : MonoBehaviour
         }
     }
 
-    void UpdateDate()
+    void UpdateData()
     {
         int level = User.Instance.GetHeroSkillLevel(HeroSkillType.HolyShield);
         if (level > 0)

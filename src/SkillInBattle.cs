@@ -11,7 +11,7 @@ public class SkillInBattle : BaseBattleItem
         UnityEngine.GameObject.Destroy(this.gameObject);//no pooling for skill
     }
 
-    protected override void SelfDestory() {
+    protected override void SelfDestroy() {
         UnityEngine.GameObject.Destroy(this.gameObject);
     }
 }

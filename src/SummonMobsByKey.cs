@@ -67,7 +67,7 @@ public class SummonMobsByKey : MobAction
         {
             DoSummon();
 
-            DeterminNextInnerSummon();
+            DetermineNextInnerSummon();
             summonCount++;
         }
     }
@@ -102,7 +102,7 @@ public class SummonMobsByKey : MobAction
         _nextSummonTime = interval.randomValue + Time.time;
     }
 
-    void DeterminNextInnerSummon()
+    void DetermineNextInnerSummon()
     {
         _nextInnerSummonTime = intervalForEachSummon + Time.time;
     }

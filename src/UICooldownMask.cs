@@ -40,7 +40,7 @@ public class UICooldownMask : MonoBehaviour {
             {
                 // The mask empties as progress goes up, for example 0.25 progress gives a fill of
                 // 0.75.
-                uiImage.fillAmount = 1f - cdControl.GetProgess();
+                uiImage.fillAmount = 1f - cdControl.GetProgress();
             }
         }
     }

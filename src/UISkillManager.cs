@@ -191,7 +191,7 @@ public class UISkillManager : MonoBehaviour
             }
             else
             {
-                heroCooldown.fillAmount = _heroSkillCd.GetProgess();
+                heroCooldown.fillAmount = _heroSkillCd.GetProgress();
             }
         }
     }

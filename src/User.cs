@@ -489,7 +489,7 @@ public sealed class User
                 // Counts down to the 00 time of the day after the last claim.
                 _dailyDiamondCountDown = string.Format(
                     lang.Get("common.wait.countdown"),
-                    Helper.GetIgnoreMillSecondsTimeSpan((Helper.Get00TimeOfTime(_lastGotDailyDiamondAwardTime.AddDays(1))).Subtract(ServerTime.Instance.GetServerTime())).ToString()
+                    Helper.GetIgnoreMillisecondsTimeSpan((Helper.Get00TimeOfTime(_lastGotDailyDiamondAwardTime.AddDays(1))).Subtract(ServerTime.Instance.GetServerTime())).ToString()
                 );
             }
             else

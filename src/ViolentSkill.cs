@@ -37,7 +37,7 @@ public class ViolentSkill : MonoBehaviour
     void Awake()
     {
         Active = false;
-        UpdateDate();
+        UpdateData();
 
         UIData.AddListener(UIDataProp.HeroSkillLevel, OnUserSkillLevelChange);
     }
@@ -47,7 +47,7 @@ public class ViolentSkill : MonoBehaviour
         UIData.RemoveListener(UIDataProp.HeroSkillLevel, OnUserSkillLevelChange);
     }
 
-    void UpdateDate()
+    void UpdateData()
     {
         int level = User.Instance.GetHeroSkillLevel(HeroSkillType.Enrage);
         if (level > 0)
@@ -62,7 +62,7 @@ public class ViolentSkill : MonoBehaviour
 
     void OnUserSkillLevelChange(object value)
     {
-        UpdateDate();
+        UpdateData();
     }
 
     /// <summary>

@@ -125,11 +125,11 @@ public class RuleTests
         field.transform.position = mob.transform.position;
         buffs.AddBuff(new FloatBuff(1, field));
         game.Wait(3);
-        Assert.True(buffs.IsStuned());
+        Assert.True(buffs.IsStunned());
         Assert.True(mob.GetComponent<Rigidbody2D>().isKinematic);
         field.transform.position = new Vector3(50, 50, 0);
         game.Wait(0.1f);
-        Assert.False(buffs.IsStuned());
+        Assert.False(buffs.IsStunned());
         Assert.False(mob.GetComponent<Rigidbody2D>().isKinematic);
         Assert.False(mob.GetComponent<Collider2D>().isTrigger);
     }
@@ -427,9 +427,9 @@ public class RuleTests
         CdController cd = new CdController();
         cd.StartCount(10);
         Engine.RunFrame(3);
-        Assert.Equal(0.3f, cd.GetProgess(), 3);
+        Assert.Equal(0.3f, cd.GetProgress(), 3);
         cd.Speed = 2;
-        Assert.Equal(0.6f, cd.GetProgess(), 3);
+        Assert.Equal(0.6f, cd.GetProgress(), 3);
         // The time left ignores speed.
         Assert.Equal(7f, cd.GetTimeLeft(), 3);
         Engine.RunFrame(2);
@@ -438,7 +438,7 @@ public class RuleTests
         Assert.True(cd.Finished());
         // No speed, or a negative one, holds the cooldown at no progress.
         cd.Speed = -1;
-        Assert.Equal(0f, cd.GetProgess());
+        Assert.Equal(0f, cd.GetProgress());
         cd.Speed = 1;
         cd.UpdateActiveTime();
         Assert.False(cd.Finished());
