@@ -43,21 +43,21 @@ public static class Program
     /// <summary>Runs one command; false for quit.</summary>
     public static bool Run(string line)
     {
-        string[] w = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
-        string arg = line.Substring(w[0].Length).Trim();
+        string[] words = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+        string arg = line.Substring(words[0].Length).Trim();
         try
         {
-            switch (w[0].ToLowerInvariant())
+            switch (words[0].ToLowerInvariant())
             {
                 case "wait":
-                    Wait(float.Parse(w[1], CultureInfo.InvariantCulture));
+                    Wait(float.Parse(words[1], CultureInfo.InvariantCulture));
                     return true;
                 case "key":
-                    Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true));
+                    Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
                     Engine.RunFrame(Frame);
                     return true;
                 case "tap":
-                    Engine.Tap(new Vector2(float.Parse(w[1], CultureInfo.InvariantCulture), float.Parse(w[2], CultureInfo.InvariantCulture)));
+                    Engine.Tap(new Vector2(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture)));
                     Engine.RunFrame(Frame);
                     return true;
                 case "click":

@@ -232,7 +232,7 @@ public class BattleController : MonoBehaviour
         // Finished mobs are collected first and removed after the loop, because a Dictionary
         // cannot be changed while it is being enumerated.
         ArrayList removeList = new ArrayList();
-        float summonPrecentage = 0.0f;
+        float summonPercentage = 0.0f;
         foreach (var item in _mobs)
         {
             Creature creature = item.Value.GetComponent<Creature>();
@@ -245,7 +245,7 @@ public class BattleController : MonoBehaviour
             if (attack != null)
             {
                 // The boss summon gauge follows the furthest-along attack of any mob still alive.
-                summonPrecentage = Mathf.Max(attack.Progress, summonPrecentage);
+                summonPercentage = Mathf.Max(attack.Progress, summonPercentage);
             }
         }
         for (int i = 0; i < removeList.Count; i++)
@@ -255,7 +255,7 @@ public class BattleController : MonoBehaviour
             _mobs.Remove(creature.BattleID);
             MobWaveGenerator.Instance.ReturnCreatureToPool(creature);
         }
-        finalBoss.UpdateSummonProgress(summonPrecentage);
+        finalBoss.UpdateSummonProgress(summonPercentage);
         // Tower death is checked before the empty-wave check, and the loss path ends this frame,
         // so a wave cleared in the same frame neither wins nor starts the next stage.
         if (!tower.GetComponent<HP>().alive)
@@ -304,8 +304,8 @@ public class BattleController : MonoBehaviour
 
     public void PushAwayMobsWithinTower(float bounceSpeed)
     {
-        float ressurectionRange = 2.0f;
-        ArrayList mobsInRange = instance.GetMobsInRadius(transform.position.x, ressurectionRange);
+        float resurrectionRange = 2.0f;
+        ArrayList mobsInRange = instance.GetMobsInRadius(transform.position.x, resurrectionRange);
         for (int i = 0; i < mobsInRange.Count; i++)
         {
             GameObject mobObj   = (GameObject)mobsInRange[i];
@@ -533,9 +533,8 @@ public class BattleController : MonoBehaviour
         // the player accepts.
         if (_statsTurn.resurrectTimes > 0)
         {           
-            // Despite its name, this is true when a revival stone was collected in this battle.
-            bool reStoneNotCollect = _statsTurn.reStoneCollect;
-            if (reStoneNotCollect)
+            bool reStoneCollected = _statsTurn.reStoneCollect;
+            if (reStoneCollected)
             {
                 GameObject stoneObj = GameObject.FindGameObjectWithTag("ResurrectionStone");
                 if (stoneObj != null)
@@ -556,8 +555,8 @@ public class BattleController : MonoBehaviour
                 }
             }
             PauseGame();
-            UIBox.Get<UIResurrectBox>().Show(reStoneNotCollect);
-            if (reStoneNotCollect)
+            UIBox.Get<UIResurrectBox>().Show(reStoneCollected);
+            if (reStoneCollected)
             {
                 _trackInfo.useStone = 1;
             }

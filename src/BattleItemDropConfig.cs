@@ -8,7 +8,7 @@ using MTUnity.GoogleAPI;
 public class BattleItemDropConfig : Config
 {
     public Section  treasureDropSection;           
-    public int[]    treasueDropWeights;
+    public int[]    treasureDropWeights;
 
     public Section  skillDropSection;               
     public int[]    skillDropWeights;
@@ -27,7 +27,7 @@ public class BattleItemDropConfig : Config
     {
         MTWorksheet sheet       = doc.GetWorksheet("通用");
         treasureDropSection     = ParseSection(sheet, "C6");
-        treasueDropWeights      = ParseArray<int>(sheet, "C7");
+        treasureDropWeights      = ParseArray<int>(sheet, "C7");
 
         skillDropSection        = ParseSection(sheet, "C11");
         skillDropWeights        = ParseArray<int>(sheet, "C12");

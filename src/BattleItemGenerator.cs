@@ -164,12 +164,12 @@ public class BattleItemGenerator : MonoBehaviour
     }
 
     private void ShowCD() {
-        UnityEngine.UI.Text tText = Helper.findUIText("tcdText");
-        UnityEngine.UI.Text rText = Helper.findUIText("rcdText");
-        tText.text = "treasure " + _treasureCD.ToString();
+        UnityEngine.UI.Text treasureCdText = Helper.findUIText("tcdText");
+        UnityEngine.UI.Text reStoneCdText = Helper.findUIText("rcdText");
+        treasureCdText.text = "treasure " + _treasureCD.ToString();
 
-        string coun = string.Format(" CurT:{0},TarT:{1} ", ResurrectionManager.Instance.CurrentTurn, ResurrectionManager.Instance.TurnToGenerateStone);
-        rText.text = coun + "reStone " + _reStoneCD.ToString();
+        string turnInfo = string.Format(" CurT:{0},TarT:{1} ", ResurrectionManager.Instance.CurrentTurn, ResurrectionManager.Instance.TurnToGenerateStone);
+        reStoneCdText.text = turnInfo + "reStone " + _reStoneCD.ToString();
     }
 
     private void UpdateSkyDrop() {

@@ -193,7 +193,7 @@ public class BattleTutor : MonoBehaviour
 		}
 	}
 	
-	private void ShowArrow(Creature mob, float delay, float tempYoffset = 0)
+	private void ShowArrow(Creature mob, float delay, float extraPosY = 0)
 	{
 		if (_arrow != null)
 		{
@@ -201,10 +201,10 @@ public class BattleTutor : MonoBehaviour
 		}
 		_arrow = Instantiate(arrowPrefab);
 		_arrow.transform.SetParent(_battleController.canvas.transform);
-		TutorArrow arrowArrow = _arrow.GetComponent<TutorArrow>();
-		arrowArrow.target = mob;
-		arrowArrow.showupDelay = delay;
-		arrowArrow.ExtraPosY = tempYoffset;
+		TutorArrow tutorArrow = _arrow.GetComponent<TutorArrow>();
+		tutorArrow.target = mob;
+		tutorArrow.showupDelay = delay;
+		tutorArrow.ExtraPosY = extraPosY;
 	}
 	
 	private void HideArrow()

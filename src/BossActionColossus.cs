@@ -3,14 +3,14 @@ using UnityEngine;
 public class BossActionColossus : BossAction
 {
     /// <summary>
-    /// PUNCH_INTERVALS holds one extra value past the punch count, which is the time the cast
+    /// PUNCH_TIMES holds one extra value past the punch count, which is the time the cast
     /// finishes.
     /// </summary>
-    const int TOTAL_PUCNHES = 3;
+    const int TOTAL_PUNCHES = 3;
     /// <summary>
     /// Punch times are absolute offsets from the cast, not gaps between punches.
     /// </summary>
-    static readonly float[] PUNCH_INTERVALS = { 0.6f, 1.13f, 1.9f, 3.0f };
+    static readonly float[] PUNCH_TIMES = { 0.6f, 1.13f, 1.9f, 3.0f };
     static readonly float[] PUNCH_X = { 1.8f, 0.5f, 0.0f };
 
     public float punchRangeX;
@@ -30,12 +30,12 @@ public class BossActionColossus : BossAction
     public override void CastSpell()
     {
         _punchNo = 0;
-        for (int i = 0; i < TOTAL_PUCNHES; ++i)
+        for (int i = 0; i < TOTAL_PUNCHES; ++i)
         {
-            float time = PUNCH_INTERVALS[i];
+            float time = PUNCH_TIMES[i];
             Invoke("DoPunch", time);
         }
-        ScheduleCastDone(PUNCH_INTERVALS[TOTAL_PUCNHES]);
+        ScheduleCastDone(PUNCH_TIMES[TOTAL_PUNCHES]);
     }
 
     void DoPunch()

@@ -23,13 +23,13 @@ public class BossActionPerishTree : BossAction
     /// </summary>
     void GenPerishFields()
     {
-        float top = gameObject.transform.position.y;
+        float y = gameObject.transform.position.y;
 
         for (int i = 0; i < positions.Length; ++i)
         {
             float x = positions[i];
 
-            GameObject perishField = Instantiate(perishFieldPrefab, new Vector3(x, top), Quaternion.identity) as GameObject;
+            GameObject perishField = Instantiate(perishFieldPrefab, new Vector3(x, y), Quaternion.identity) as GameObject;
             var spell = perishField.GetComponent<SpellPerishField>();
             spell.duration = fieldDuration;
         }

@@ -57,7 +57,7 @@ public class BossActionSpiderQueen : BossAction {
         Invoke("OnCastDone", POST_ANIM_TIME);
     }
 
-    #region oerrides
+    #region overrides
 
     public override void Exit() {
         // Drops the pending SpitBalls or OnCastDone, so a boss that leaves this action early never

@@ -27,7 +27,7 @@ public class BossActionTemplate : BossAction {
         OnCastDone();
     }
 
-    #region oerrides
+    #region overrides
 
     public override void Exit() {
         // Cancels the delayed DoXX so OnCastDone is not reported after Exit.

@@ -26,7 +26,7 @@ public class BossActionWretchedMage : BossAction {
 
     #endregion
 
-    #region oerrides
+    #region overrides
 
     public override void Exit() {
         CancelInvoke();

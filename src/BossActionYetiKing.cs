@@ -107,7 +107,7 @@ public class BossActionYetiKing : BossAction
     }
 
 
-    #region oerrides
+    #region overrides
 
     public override void Exit() {
         CancelInvoke();

@@ -55,11 +55,11 @@ public class ComboAnimator : MonoBehaviour
         }
 
 
-        ComboAction anim = actionSerial[_currentAction];
+        ComboAction action = actionSerial[_currentAction];
 
         // Clearing the track first makes the same step play again from its start.
         _anim.state.ClearTrack(animTrack);
-        _anim.state.SetAnimation(animTrack, anim.name, false);
+        _anim.state.SetAnimation(animTrack, action.name, false);
 
         if (bladeShadowPrefab != null)
         {
@@ -72,7 +72,7 @@ public class ComboAnimator : MonoBehaviour
                 _bladeShadow.AddComponent<SpineHideObserver>();
             }
 
-            _bladeShadow.GetComponent<SpineHideObserver>().ShowAnimation(anim.name);
+            _bladeShadow.GetComponent<SpineHideObserver>().ShowAnimation(action.name);
         }
 
 
@@ -86,11 +86,11 @@ public class ComboAnimator : MonoBehaviour
     {
         // Uses the step that was played last, since _currentAction already points to the next
         // step.
-        ComboAction anim = actionSerial[_lastAction];
-        if (anim.shakeDuration > 0)
+        ComboAction action = actionSerial[_lastAction];
+        if (action.shakeDuration > 0)
         {
             Shaker shaker = Camera.main.GetComponent<Shaker>();
-            shaker.Shake(anim.shakeDuration, anim.shakeIntensity);
+            shaker.Shake(action.shakeDuration, action.shakeIntensity);
         }
     }
 }

@@ -71,17 +71,17 @@ public class Config : MonoBehaviour {
 			return null;
 		}
 		
-		T[] section = new T[items.Length];
+		T[] values = new T[items.Length];
 		
 		Type type = typeof(T);
-		for (int i = 0; i < section.Length; i++) {
+		for (int i = 0; i < values.Length; i++) {
 			if (type == typeof(float)) {
-				section[i] = (T)Convert.ChangeType(items[i], type, CultureInfo.InvariantCulture);
+				values[i] = (T)Convert.ChangeType(items[i], type, CultureInfo.InvariantCulture);
 			} else if (type == typeof(int)) {
-				section[i] = (T)(object)int.Parse(items[i]);
+				values[i] = (T)(object)int.Parse(items[i]);
 			}
 		}
-		return section;
+		return values;
 	}
 	
 	public static T[] ParseArray<T>(MTWorksheet sheet, string address) {

@@ -123,7 +123,7 @@ public class Fairy : MonoBehaviour
         missile.Active = true;
 
         SkillDataItem sdi = new SkillDataItem();
-        sdi.damageDate = _damageData;
+        sdi.damageData = _damageData;
         missile.SkillDataItem = sdi;
 
         missile.SetDest(attackPosition);

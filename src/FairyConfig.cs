@@ -37,7 +37,7 @@ public class FairyConfig : AllyConfig
         var rowCount = (int)sheet.RowCount;
         maxLevel = 1;
 
-        int maxI = 1;
+        int lastRow = 1;
         for (int i = 3; i <= rowCount; ++i)
         {
             if (!sheet.HasCell(i, 1))
@@ -48,7 +48,7 @@ public class FairyConfig : AllyConfig
             int level = sheet.GetIntValue(i, 1);
             maxLevel = Math.Max(maxLevel, level);
 
-            maxI = i;
+            lastRow = i;
         }
 
         levels = new AllyLevelInfo[maxLevel + 1];
@@ -56,7 +56,7 @@ public class FairyConfig : AllyConfig
         // Keeps the largest prop bonuses of all rows up to each level.
         AttackData data = new AttackData(new DamageData(0f, 0f, 0f, 0f), new AttackSpeedData(0f, 0f));
 
-        for (int i = 3; i <= maxI; ++i)
+        for (int i = 3; i <= lastRow; ++i)
         {
             // level, 1
             int level = sheet.GetIntValue(i, 1);

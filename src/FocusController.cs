@@ -144,36 +144,36 @@ public class FocusTargetFollower : MonoBehaviour
     /// Example: distance 4 at speed 8 needs 0.5 s, so with deltaTime 0.02 the follower moves 4% of
     /// the offset.
     /// </summary>
-    float RateTimeOfMove(Vector3 s)
+    float RateTimeOfMove(Vector3 offset)
     {
-        float time = -1f;
-        float distance = Mathf.Max(new float[] { Mathf.Abs(s.x)
-            , Mathf.Abs(s.y)
-            , Mathf.Abs(s.z) });
+        float speed = -1f;
+        float distance = Mathf.Max(new float[] { Mathf.Abs(offset.x)
+            , Mathf.Abs(offset.y)
+            , Mathf.Abs(offset.z) });
         for (int i = 0; i < speedControls.Length; ++i)
         {
             if (speedControls[i].range > distance)
             {
-                if (time > 0f)
+                if (speed > 0f)
                 {
                     if (i > 1)
                     {
-                        time = speedControls[i - 1].speed + (distance - speedControls[i - 1].range)
+                        speed = speedControls[i - 1].speed + (distance - speedControls[i - 1].range)
                             / (speedControls[i].range - speedControls[i - 1].range)
                             * (speedControls[i].speed - speedControls[i - 1].speed);
                     }
                     else
                     {
-                        time = distance / speedControls[i].range * speedControls[i].speed;
+                        speed = distance / speedControls[i].range * speedControls[i].speed;
                     }
                 }
                 break;
             }
-            time = speedControls[i].speed;
+            speed = speedControls[i].speed;
         }
-        if (time > 0f)
+        if (speed > 0f)
         {
-            float rateTime = distance / time;
+            float rateTime = distance / speed;
             return (Time.deltaTime > rateTime) ? 1f : Time.deltaTime / rateTime;
         }
         return 1f;

@@ -35,8 +35,8 @@ public class HeroWeaponSkin : MonoBehaviour
 	void UpdateWeaponSkin()
 	{
 		//	Get current weapon skin
-		int w = User.Instance.CurrWeaponType;
-		var weaponSkin = "weapon" + w;
+		int weaponType = User.Instance.CurrWeaponType;
+		var weaponSkin = "weapon" + weaponType;
 
 		//	Get skeleton animation
         var skeletonAnim = this.GetComponent<SkeletonAnimation>();

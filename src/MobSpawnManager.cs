@@ -22,13 +22,13 @@ public class MobBasicInfo
     public float walkForce;  //行走力量
     public float jumpForce;  //跳跃力量
 
-    public MobBasicInfo(int hp, float s, float m, float w, float j)
+    public MobBasicInfo(int hp, float summonRate, float mass, float walkForce, float jumpForce)
     {
         maxHp = hp;
-        summonRate = s;
-        mass = m;
-        walkForce = w;
-        jumpForce = j;
+        this.summonRate = summonRate;
+        this.mass = mass;
+        this.walkForce = walkForce;
+        this.jumpForce = jumpForce;
     }
 }
 

@@ -12,7 +12,7 @@ public class ServerTime : MonoBehaviour {
 	/// offset.
 	/// </summary>
 	private bool _valueable;
-	private double _delateTime;
+	private double _serverTimeOffset;
 	private List<ServerTimeEventHandle> _handles = new List<ServerTimeEventHandle>();
 	/// <summary>
 	/// Kind is Unspecified, so timestamps from this are taken as UTC only by convention.
@@ -64,7 +64,7 @@ public class ServerTime : MonoBehaviour {
 	public DateTime GetServerTime() {
 		// Offset is server epoch seconds minus unscaledTime at the moment of the response. Adding
 		// the current unscaledTime advances it without refetching.
-		double now = Time.unscaledTime + _delateTime;
+		double now = Time.unscaledTime + _serverTimeOffset;
 		return FromUTCTimestamp(now);
 	}
 
@@ -79,8 +79,8 @@ public class ServerTime : MonoBehaviour {
 		// The response body must be whole epoch seconds; other text counts as a failed request.
 		if (string.IsNullOrEmpty(www.error) && long.TryParse(www.text, out seconds)) {
 			_valueable = true;
-			_delateTime = seconds - (double)Time.unscaledTime;
-			Debug.Log("CheckTime\t_delateTime=" + _delateTime);
+			_serverTimeOffset = seconds - (double)Time.unscaledTime;
+			Debug.Log("CheckTime\t_serverTimeOffset=" + _serverTimeOffset);
 			foreach (ServerTimeEventHandle handle in _handles) {
 				handle.ValueableChange(true);
 			}

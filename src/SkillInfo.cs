@@ -17,6 +17,6 @@ public class SkillLevelInfo
 /// </summary>
 public class SkillDataItem
 {
-    public DamageData damageDate;
+    public DamageData damageData;
     public List<Buff> buffs = new List<Buff>();
 }

@@ -61,12 +61,12 @@ public class Stealth : MobAction {
 	}
 
 	void DoStealth() {
-		// pt goes above 1 after the fade time; with the default of 1 s, half a second into a fade
-		// from 1 to 0.2 gives alpha 0.6.
-		float pt = (Time.time - _enterTime) / _enterDuration;
-		_sa.Skeleton.A = Mathf.Lerp (_fromAlpha, _toAlpha, pt);
+		// fadeProgress goes above 1 after the fade time; with the default of 1 s, half a second
+		// into a fade from 1 to 0.2 gives alpha 0.6.
+		float fadeProgress = (Time.time - _enterTime) / _enterDuration;
+		_sa.Skeleton.A = Mathf.Lerp (_fromAlpha, _toAlpha, fadeProgress);
 
-		if (_state == StealthState.enterStealth && pt >= 1) {
+		if (_state == StealthState.enterStealth && fadeProgress >= 1) {
 			TranslateToState (StealthState.InStealth);
 		}
 	}

@@ -22,9 +22,9 @@ public class SummonMobsByKey : MobAction
     float _nextInnerSummonTime;
 
     int summonCount;
-    private int _summonKey;
+    private int _summonKeyIndex;
 
-    MobWaveGenerator _instance;
+    MobWaveGenerator _mobWaveGenerator;
 
     protected override void Awake()
     {
@@ -36,7 +36,7 @@ public class SummonMobsByKey : MobAction
     {
         base.Start();
         DetermineNextSummon();
-        _instance = MobWaveGenerator.Instance;
+        _mobWaveGenerator = MobWaveGenerator.Instance;
     }
 
     protected override void CheckEnter()
@@ -74,8 +74,8 @@ public class SummonMobsByKey : MobAction
 
     void DoSummon()
     {
-        int i = _summonKey;
-        _instance.SpawnMobBatch(mobKeys[i].key, (Vector2)_creature.CenterPosition, 0, mobKeys[i].size, 1, mobKeys[i].info, 0, true);
+        int i = _summonKeyIndex;
+        _mobWaveGenerator.SpawnMobBatch(mobKeys[i].key, (Vector2)_creature.CenterPosition, 0, mobKeys[i].size, 1, mobKeys[i].info, 0, true);
 
     }
 
@@ -89,7 +89,7 @@ public class SummonMobsByKey : MobAction
 
         // A single key is chosen for the whole batch, so every summon in one batch spawns the same
         // kind of mob.
-        _summonKey = UnityEngine.Random.Range(0, mobKeys.Count);
+        _summonKeyIndex = UnityEngine.Random.Range(0, mobKeys.Count);
     }
 
     public override void Exit()

@@ -70,8 +70,8 @@ public class SystemItem {
 		// Only the first four types are remapped to tab text indices: Coin to 0, Life to 2,
 		// Diamond to 1, LevelUpFairy to 3. Later types use their own value.
 		if (index >= 0 && index < 4) {
-			int[] indeies = new int[] {0, 2, 1, 3};
-			index = indeies[index];
+			int[] indices = new int[] {0, 2, 1, 3};
+			index = indices[index];
 		}
 		return Helper.formatLargeNumber(item.value) + " " + lang.Get("shop.tab.text." + index);
 	}

@@ -16,18 +16,18 @@ public class Tower : MonoBehaviour
     private HP _hp;
     private DamageData _damageData;
     private CdController _attackCD;
-    private bool _enalbed;
+    private bool _enabled;
 
     public delegate void OnTowerDieEvent();
 
     public void Enable()
     {
-        _enalbed = true;
+        _enabled = true;
     }
 
     public void Disable()
     {
-        _enalbed = false;
+        _enabled = false;
     }
 
     void Awake()
@@ -38,7 +38,7 @@ public class Tower : MonoBehaviour
         _attackCD = new CdController();
         _damageData = new DamageData();
         _damageData.baseHarm = new BaseHarmData(0, 0);
-        _enalbed = false;
+        _enabled = false;
 
         Z.Set(gameObject, Z.Tower);
     }
@@ -56,7 +56,7 @@ public class Tower : MonoBehaviour
 
     void Update()
     {
-        if (!_enalbed)
+        if (!_enabled)
             return;
 
         if (_attackCD.Finished())
@@ -142,7 +142,7 @@ public class Tower : MonoBehaviour
         SkillDataItem sdi = new SkillDataItem();
         // Every missile shares this same DamageData instance, so a later level change affects
         // missiles still in flight.
-        sdi.damageDate = _damageData;
+        sdi.damageData = _damageData;
         missile.SkillDataItem = sdi;
 
         missile.SetDest(attackPosition);

@@ -35,7 +35,7 @@ public class TowerConfig : AllyConfig
         maxLevel = 1;
 
         // Last row with a level cell; the second pass stops there.
-        int maxI = 1;
+        int lastRow = 1;
         for (int i = 3; i <= rowCount; ++i)
         {
             // level, 1
@@ -47,7 +47,7 @@ public class TowerConfig : AllyConfig
             int level = sheet.GetIntValue(i, 1);
             maxLevel = Math.Max(maxLevel, level);
 
-            maxI = i;
+            lastRow = i;
         }
 
         // Sized by the highest level, so levels map directly to indices.
@@ -57,7 +57,7 @@ public class TowerConfig : AllyConfig
         // rows up to it.
         AttackData data = new AttackData(new DamageData(0f, 0f, 0f, 0f), new AttackSpeedData(0f, 0f));
 
-        for (int i = 3; i <= maxI; ++i)
+        for (int i = 3; i <= lastRow; ++i)
         {
             // level, 1
             int level = sheet.GetIntValue(i, 1);

@@ -66,9 +66,9 @@ public class TowerMissile : MonoBehaviour
                 continue;
             }
 
-            if (_skillDataItem != null && _skillDataItem.damageDate != null)
+            if (_skillDataItem != null && _skillDataItem.damageData != null)
             {
-                creature.TakeHit(DamageSystem.CountDamage(_skillDataItem.damageDate), null);
+                creature.TakeHit(DamageSystem.CountDamage(_skillDataItem.damageData), null);
             }
 
             BuffManager buffManager = mob.GetComponent<BuffManager>();

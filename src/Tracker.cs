@@ -73,24 +73,23 @@ public class Tracker : MTUnity.MTTracker
         string damage = "" + DamageSystem.CurrentHeroDamage;
         string heroLevel = string.Format("{0},{1},{2}", user.HeroLevel, user.TowerLevel, user.FairyLevel);
         string weapon = user.CurrWeaponType + "." + user.GetWeaponLevel(user.CurrWeaponType);
-        string level = "";
+        string skillLevels = "";
         // Five hero skill levels, indexed by HeroSkillType 0..4, are joined with commas, for
         // example "1,0,2,0,0".
-        int flag = 5;
-        for (int i = 0; i < flag; i++)
+        for (int i = 0; i < (int)HeroSkillType.Count; i++)
         {
             if (i > 0)
             {
-                level += ",";
+                skillLevels += ",";
             }
             int heroSkillLevel = user.GetHeroSkillLevel((HeroSkillType)i);
-            level += heroSkillLevel.ToString();
+            skillLevels += heroSkillLevel.ToString();
         }
         string firstTime = firstTimeIn ? "1" : "0";
         // "1" means the player has already unlocked a level above the one being played, which
         // marks a replay.
         string higher = User.Instance.Level > LevelController.Instance.CurrentLevel ? "1" : "0";
-        Track("levelStart", CurrentLevel, account, damage, heroLevel, weapon, level, firstTime, higher);
+        Track("levelStart", CurrentLevel, account, damage, heroLevel, weapon, skillLevels, firstTime, higher);
     }
 
     public void TrackLevelExit(bool win, BattleTrackInfo info)
@@ -229,9 +228,9 @@ public class Tracker : MTUnity.MTTracker
     {
         // The guide type is always "0" here; the module and step carry the detail.
         string guideType = "0";
-        string moudule = "" + type;
+        string module = "" + type;
         string status = "" + step;
-        Track("userGuide", CurrentLevel, guideType, moudule, status);
+        Track("userGuide", CurrentLevel, guideType, module, status);
     }
 
     public void TrackVideoAd(VideoAdSupplierType type, VideoAdAction action, VideoAdSourceVia source, List<SystemItem> items)

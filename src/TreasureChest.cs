@@ -32,7 +32,7 @@ public class TreasureChest
     public void Init()
     {
         BattleItemDropConfig config = Config.Get<BattleItemDropConfig>();
-        _openBoxType = BattleItemGenerator.RandomByWeight<OpenType>(_openTypes, config.treasueDropWeights);
+        _openBoxType = BattleItemGenerator.RandomByWeight<OpenType>(_openTypes, config.treasureDropWeights);
 
         float[] reward = config.normalTreasureRewards;
         if (_openBoxType == OpenType.Ads)

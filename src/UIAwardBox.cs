@@ -30,13 +30,13 @@ public class UIAwardBox : UIBox
         // The icon array follows the order of SystemItemType, so icon i stands for the type with
         // value i.
         int index = (int)type;
-        string tyeName = type.ToString();
+        string typeName = type.ToString();
         for (int i = 0; i < awardIcons.Length; ++i)
         {
             awardIcons[i].SetActive(i == index);
         }
-        info.text = tyeName + " Received";
-        desc.text = "+ " + Helper.formatLargeNumber(value) + " " + tyeName;
+        info.text = typeName + " Received";
+        desc.text = "+ " + Helper.formatLargeNumber(value) + " " + typeName;
     }
 
     IEnumerator DelayClose(float duration)

@@ -29,36 +29,36 @@ public class UIEnd : MonoBehaviour {
     /// </summary>
     private void UpdateUI()
     {
-        BattleController bm = BattleController.instance;
+        BattleController battle = BattleController.instance;
         LangConfig langConfig = Config.Get<LangConfig>();
-        titleText.text = langConfig.Get(bm.Win ? "common.clear" : "common.fail");
-        coinText.text = "x" + Helper.formatLargeNumber(bm.BattleStats.coinCollect);
-        diamondText.text = "x" + bm.BattleStats.diamondCollect.ToString();
-        weaponPieceText.text = "x" + Helper.formatLargeNumber(bm.BattleStats.weaponPieceCollect);
-        playButton.gameObject.SetActive(bm.Win);
-        shareButton.gameObject.SetActive(bm.Win);
-        replayButton.gameObject.SetActive(!bm.Win);
-        chestImage.gameObject.SetActive(bm.BattleStatsOnTurn.chestCollect);
+        titleText.text = langConfig.Get(battle.Win ? "common.clear" : "common.fail");
+        coinText.text = "x" + Helper.formatLargeNumber(battle.BattleStats.coinCollect);
+        diamondText.text = "x" + battle.BattleStats.diamondCollect.ToString();
+        weaponPieceText.text = "x" + Helper.formatLargeNumber(battle.BattleStats.weaponPieceCollect);
+        playButton.gameObject.SetActive(battle.Win);
+        shareButton.gameObject.SetActive(battle.Win);
+        replayButton.gameObject.SetActive(!battle.Win);
+        chestImage.gameObject.SetActive(battle.BattleStatsOnTurn.chestCollect);
     }
 
     public void OnPlayClicked()
     {
         // Below the last level the next level starts right away. On the last level progress is
         // saved one past the maximum and the player leaves the battle instead.
-        int cl = LevelController.Instance.CurrentLevel;
-        int maxl = Config.Get<LevelConfig>().GetMaxLevel();
-        if (cl < maxl)
+        int currentLevel = LevelController.Instance.CurrentLevel;
+        int maxLevel = Config.Get<LevelConfig>().GetMaxLevel();
+        if (currentLevel < maxLevel)
         {
             BattleController.instance.ExitGame(0);
-            GameController.Instance.EnterBattle(cl + 1);
+            GameController.Instance.EnterBattle(currentLevel + 1);
         }
         else
         {
-            if (cl == maxl)
+            if (currentLevel == maxLevel)
             {
                 // Saves only on the exact last level, so a replay of a level already beyond it
                 // does not overwrite progress.
-                User.Instance.SaveGameProgress(maxl + 1, 0);
+                User.Instance.SaveGameProgress(maxLevel + 1, 0);
             }
             BattleController.instance.ExitGame(0, true);
         }

@@ -79,8 +79,8 @@ public class UIMultiFunc : MonoBehaviour, MTAdManagerRewardListener {
         {
             return;
         }
-        MTAdManager nm = SingleObject.Get<MTAdManager>();
-        nm.PlayRewardVideoOrShowNotice(this, VideoAdSourceVia.MultiFuncCoin, Config.Get<ShopConfig>().GetCoinTabAward(0, User.Instance.HeroLevel));
+        MTAdManager adManager = SingleObject.Get<MTAdManager>();
+        adManager.PlayRewardVideoOrShowNotice(this, VideoAdSourceVia.MultiFuncCoin, Config.Get<ShopConfig>().GetCoinTabAward(0, User.Instance.HeroLevel));
     }
 
     public void OnShareClicked()

@@ -16,7 +16,7 @@ public class UIResurrectBox : UIBox, MTAdManagerRewardListener
     public Text adsText;
     public Text diamondText;
     public Text diamonNumText;
-    LangConfig _lanfig;
+    LangConfig _langConfig;
     int _diamondCost;
     /// <summary>
     /// A finished ad counts as a resurrection stone. It switches to the continue view and shares
@@ -39,9 +39,9 @@ public class UIResurrectBox : UIBox, MTAdManagerRewardListener
     public void Show(bool hasStone)
     {
         _diamondCost = Config.Get<BattleItemDropConfig>().diamondsNeededForResurrection;
-        _lanfig = Config.Get<LangConfig>();
-        title.text = _lanfig.Get("resurrectBox.title");
-        okButtonText.text = _lanfig.Get("resurrectBox.continue");
+        _langConfig = Config.Get<LangConfig>();
+        title.text = _langConfig.Get("resurrectBox.title");
+        okButtonText.text = _langConfig.Get("resurrectBox.continue");
 
         UpdateUI(hasStone);
 
@@ -62,13 +62,13 @@ public class UIResurrectBox : UIBox, MTAdManagerRewardListener
         okButton.SetActive(hasStone);
         if (hasStone)
         {
-            desc.text = _lanfig.Get("resurrectBox.useStone");
+            desc.text = _langConfig.Get("resurrectBox.useStone");
         }
         else
         {
             diamonNumText.text = "x"+_diamondCost.ToString();
-            diamondText.text = _lanfig.Get("resurrectBox.diamond");
-            desc.text = _lanfig.Get("resurrectBox.desc");
+            diamondText.text = _langConfig.Get("resurrectBox.diamond");
+            desc.text = _langConfig.Get("resurrectBox.desc");
         }
     }
 

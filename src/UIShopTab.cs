@@ -38,9 +38,9 @@ public class UIShopTab : MonoBehaviour
 
     void UpdateUI()
     {
-        LangConfig LangConfig = Config.Get<LangConfig>();
-        tabButtonText.text = LangConfig.Get("shop.tab.text." + tabIndex);
-        tabTitle.text = LangConfig.Get("shop.tab.title." + tabIndex);
+        LangConfig langConfig = Config.Get<LangConfig>();
+        tabButtonText.text = langConfig.Get("shop.tab.text." + tabIndex);
+        tabTitle.text = langConfig.Get("shop.tab.title." + tabIndex);
     }
 
     void UpdateList()

@@ -66,9 +66,9 @@ public class UIWeaponLevelup : MonoBehaviour {
 		// get weapon basic info
 		int level = user.GetWeaponLevel(_weaponType);
 		LangConfig lang = Config.Get<LangConfig>();
-		string name = lang.Get("weapon.name." + _weaponType);
+		string weaponName = lang.Get("weapon.name." + _weaponType);
 		
-		nameText.text = name + " Lv." + level;
+		nameText.text = weaponName + " Lv." + level;
 		descText.text = lang.Get("weapon.desc." + _weaponType);
 
 		WeaponBaseInfo weaponInfo = _config.GetWeaponInfo(_weaponType).GetWeaponBaseInfo(level);

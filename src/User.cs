@@ -417,7 +417,7 @@ public sealed class User
     public void OnUserLogout()
     {
         var logoutTime = Helper.GetUTCTimestamp();
-        var lastTime = logoutTime - _lastLoginTime;
+        var sessionTime = logoutTime - _lastLoginTime;
 
         // For a session that began before today, only the time since the start of today counts.
         // Example: login 23:50, logout 00:10 gives 10 minutes. Otherwise the whole session length
@@ -426,12 +426,12 @@ public sealed class User
             _todayOnlineTime = logoutTime - Helper.GetUTCTimestamp(System.DateTime.Today);
         else
         {
-            _todayOnlineTime += lastTime;
+            _todayOnlineTime += sessionTime;
         }
 
         _lastLogoutTime = logoutTime;
 
-        Tracker.Instance.TrackBackground(lastTime, _todayOnlineTime);
+        Tracker.Instance.TrackBackground(sessionTime, _todayOnlineTime);
     }
     #endregion
 
@@ -729,7 +729,7 @@ public sealed class User
     }
     #endregion
 
-    #region Auxiliaty
+    #region Auxiliary
 
     /// <summary>
     /// A box appears only for a single award from Alchemy, TreaureChest, DailyAward or Ads that was
