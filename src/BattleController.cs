@@ -110,7 +110,7 @@ public class BattleController : MonoBehaviour
         float resolutionUpperLimit = 0.75f;
         float resolutionLowerLimit = (9.0f / 16.0f);
 
-        float widthToHeight     = ((float)Screen.width * 1.0f) / Screen.height;        
+        float widthToHeight     = (float)Screen.width / Screen.height;        
         // Narrower screens get a wider camera range: at 9:16 the t value is 0 and the range is
         // 3.5, at 3:4 it is 1 and the range is 2.5. Lerp clamps t, so aspects outside that span
         // stay at these ends.

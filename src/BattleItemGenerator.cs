@@ -204,7 +204,7 @@ public class BattleItemGenerator : MonoBehaviour
         if (iType == BattleItemType.Skill) {
             // Skill prefabs are indexed by HeroSkillType and are instantiated rather than pooled,
             // because SkillInBattle destroys itself.
-            obj = Instantiate(skillItemPrefabs[(int)sType], genePosition, Quaternion.identity) as GameObject;
+            obj = Instantiate(skillItemPrefabs[(int)sType], genePosition, Quaternion.identity);
             obj.transform.SetParent(battleItemHolder.transform);
         } else {
             obj = GetBattleItem(iType);

@@ -103,7 +103,7 @@ public class BattleTutor : MonoBehaviour
 		// A viewport y of 1.2 spawns the mob above the top edge, so it walks into view.
 		var mobPos = Camera.main.ViewportToWorldPoint(new Vector3(0.9f, 1.2f));
 		mobPos.z = Z.Mob;
-		var mobObj = Instantiate(dummyMobPrefab, mobPos, Quaternion.identity) as GameObject;
+		var mobObj = Instantiate(dummyMobPrefab, mobPos, Quaternion.identity);
 		int mobId = generator.GetNextMobId();
 		Creature creature = mobObj.GetComponent<Creature>();
 		creature.Init(mobId, -1, _battleController.tower.gameObject, dummyMobInfo);
@@ -123,7 +123,7 @@ public class BattleTutor : MonoBehaviour
 		// that range.
 		mobPos.x = tower.transform.position.x - tower.Range * 0.5f;
 		mobPos.z = Z.Mob;
-		var mobObj = Instantiate(summonMobPrefab, mobPos, Quaternion.identity) as GameObject;
+		var mobObj = Instantiate(summonMobPrefab, mobPos, Quaternion.identity);
 		int mobId = generator.GetNextMobId();
 		Creature creature = mobObj.GetComponent<Creature>();
 		creature.Init(mobId, -1, _battleController.tower.gameObject, summonMobInfo);
@@ -180,7 +180,7 @@ public class BattleTutor : MonoBehaviour
 		}
 		Vector3 pos = Camera.main.ViewportToWorldPoint(new Vector3(left ? 0.2f : 0.8f, 0.2f));
 		pos.z = 0;
-		_clickAnim = Instantiate(clickAnimPrefab, pos, Quaternion.identity) as GameObject;
+		_clickAnim = Instantiate(clickAnimPrefab, pos, Quaternion.identity);
 		_clickAnim.transform.SetParent(_battleController.canvas.transform);
 	}
 

@@ -58,7 +58,7 @@ public class BlackHoleSkill : MonoBehaviour
 
         if (_hole == null && holePrefab != null)
         {
-            _hole = Instantiate(holePrefab) as GameObject;
+            _hole = Instantiate(holePrefab);
         }
         if (_hole != null)
         {

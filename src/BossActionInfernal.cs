@@ -34,7 +34,7 @@ public class BossActionInfernal : BossAction
         startupPoint.x = x + START_OFFSET_X;
         startupPoint.z = Z.Effect;
 
-        GameObject ball = Instantiate(ballPrefab, startupPoint, Quaternion.identity) as GameObject;
+        GameObject ball = Instantiate(ballPrefab, startupPoint, Quaternion.identity);
         ball.GetComponentInChildren<ParticleScaler>().particleScale = 1.5f;
 
         var spell = ball.GetComponent<SpellInfernalBall>();

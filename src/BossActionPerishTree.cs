@@ -29,7 +29,7 @@ public class BossActionPerishTree : BossAction
         {
             float x = positions[i];
 
-            GameObject perishField = Instantiate(perishFieldPrefab, new Vector3(x, y), Quaternion.identity) as GameObject;
+            GameObject perishField = Instantiate(perishFieldPrefab, new Vector3(x, y), Quaternion.identity);
             var spell = perishField.GetComponent<SpellPerishField>();
             spell.duration = fieldDuration;
         }

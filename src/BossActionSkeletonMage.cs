@@ -26,7 +26,7 @@ public class BossActionSkeletonMage : BossAction
 
     private void CreateBall()
     {
-        GameObject ball = Instantiate(ballPrefab) as GameObject;
+        GameObject ball = Instantiate(ballPrefab);
         var spell = ball.GetComponent<SpellSkeletonMageBall>();
         spell.lifetime = ballLifeTime;
         spell.bounceSpeed = ballBounceSpeed;

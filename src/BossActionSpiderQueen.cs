@@ -40,7 +40,7 @@ public class BossActionSpiderQueen : BossAction {
 
         for (int i = 0; i < ballAmount; i++)
         {
-            GameObject ball = Instantiate(ballPrefab, spitPos, Quaternion.identity) as GameObject;
+            GameObject ball = Instantiate(ballPrefab, spitPos, Quaternion.identity);
             SpellSpiderBall ballScript = ball.GetComponent<SpellSpiderBall>();
             ballScript.slowDuration = slowDuration;
             ballScript.slowRate = slowRate;

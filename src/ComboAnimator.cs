@@ -67,7 +67,7 @@ public class ComboAnimator : MonoBehaviour
             {
                 Debug.Log("ComboAnimator\t_bladeShadow = null");
 
-                _bladeShadow = Instantiate(bladeShadowPrefab) as GameObject;
+                _bladeShadow = Instantiate(bladeShadowPrefab);
                 _bladeShadow.transform.SetParent(transform, false);
                 _bladeShadow.AddComponent<SpineHideObserver>();
             }

@@ -250,7 +250,7 @@ public class Creature : MonoBehaviour
         {
             return;
         }
-        GameObject barObj = Instantiate(prefab) as GameObject;
+        GameObject barObj = Instantiate(prefab);
         barObj.transform.SetParent(transform, false);
         barObj.transform.localPosition = HPBarPos;
         hp.bar = barObj.GetComponent<ProgressBar>();

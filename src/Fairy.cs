@@ -118,7 +118,7 @@ public class Fairy : MonoBehaviour
     void DoAttack(Vector2 attackPosition)
     {
         Vector3 pos = transform.position;
-        GameObject missileObj = Instantiate(missilePrefab, new Vector3(pos.x, pos.y, Z.Effect), Quaternion.identity) as GameObject;
+        GameObject missileObj = Instantiate(missilePrefab, new Vector3(pos.x, pos.y, Z.Effect), Quaternion.identity);
         TowerMissile missile = missileObj.GetComponent<TowerMissile>();
         missile.Active = true;
 

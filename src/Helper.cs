@@ -48,8 +48,8 @@ public class Helper {
 		float showNumber = number;
 		while(number >= 1000) {
 			// Divides by the value before the integer truncation, so two decimals stay accurate.
-			showNumber = (float)number / 1000f;
-			number = (ulong)number / 1000;
+			showNumber = number / 1000f;
+			number = number / 1000;
 			multiple++;
 		}
 		string numberText = string.Format("{0:0.##}{1}", showNumber, suffix[multiple]);

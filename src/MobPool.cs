@@ -25,7 +25,7 @@ public class MobPool : MonoBehaviour {
 			Pool [i] = new Queue<GameObject> ();
 
 			for (int j = 0; j < counts [i]; ++j) {
-				GameObject obj = (GameObject)Instantiate (prefabs [i]);
+				GameObject obj = Instantiate(prefabs [i]);
 
                 PoolObject (i, obj);
 			}
@@ -51,7 +51,7 @@ public class MobPool : MonoBehaviour {
 			// passed to PoolObject with the same index.
 			if(!onlyPooled){				
 				GameObject prefab = prefabs[index];
-				GameObject obj = (GameObject)Instantiate(prefab);
+				GameObject obj = Instantiate(prefab);
 				//注意，这里是主动分配对象
 
 				return obj;

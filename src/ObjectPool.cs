@@ -69,7 +69,7 @@ public class ObjectPool : MonoBehaviour
 			Pool[i] = new List<GameObject>();
 			for (int j = 0; j < entry.count; j++)
 			{
-				var newObj = Instantiate(entry.prefab) as GameObject;
+				var newObj = Instantiate(entry.prefab);
 				// Instantiate appends "(Clone)"; the name is reset so PoolObject can match it by
 				// prefab name.
 				newObj.name = entry.prefab.name;
@@ -96,7 +96,7 @@ public class ObjectPool : MonoBehaviour
 				var entry = entries[i];
 				for (int j = countOld; j < entry.count; j++)
 				{
-					var newObj = Instantiate(entry.prefab) as GameObject;
+					var newObj = Instantiate(entry.prefab);
 					newObj.name = entry.prefab.name;
 					PoolObject(newObj);
 				}
@@ -169,7 +169,7 @@ public class ObjectPool : MonoBehaviour
 			if (!onlyPooled)
 			{
 				// instantiate a new object
-				var newObj = Instantiate(entries[i].prefab) as GameObject;
+				var newObj = Instantiate(entries[i].prefab);
 				newObj.name = entries[i].prefab.name;
 				return newObj;
 			}

@@ -49,7 +49,7 @@ public class ParticleHelper : MonoBehaviour
         }
         if (go == null)
         {
-            go = Instantiate(prefab) as GameObject;
+            go = Instantiate(prefab);
             go.name = prefab.name;
         }
 

@@ -75,7 +75,7 @@ public class SummonMobsByKey : MobAction
     void DoSummon()
     {
         int i = _summonKeyIndex;
-        _mobWaveGenerator.SpawnMobBatch(mobKeys[i].key, (Vector2)_creature.CenterPosition, 0, mobKeys[i].size, 1, mobKeys[i].info, 0, true);
+        _mobWaveGenerator.SpawnMobBatch(mobKeys[i].key, _creature.CenterPosition, 0, mobKeys[i].size, 1, mobKeys[i].info, 0, true);
 
     }
 

@@ -135,7 +135,7 @@ public class Tower : MonoBehaviour
     void DoAttack(Vector2 attackPosition)
     {
         Vector3 bone_pos = diamondBone.transform.position;
-        GameObject missileObj = Instantiate(missilePrefab,  new Vector3(bone_pos.x, bone_pos.y, Z.Effect), Quaternion.identity) as GameObject;
+        GameObject missileObj = Instantiate(missilePrefab,  new Vector3(bone_pos.x, bone_pos.y, Z.Effect), Quaternion.identity);
         TowerMissile missile = missileObj.GetComponent<TowerMissile>();
         missile.Active = true;
 

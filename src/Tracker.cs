@@ -115,7 +115,7 @@ public class Tracker : MTUnity.MTTracker
             FormatTrackStr(3, info.stats.weaponPieceCollect));
         string wave = "" + info.wave;
         string useStone = "" + info.useStone;
-        string useWeapon = FormatTrackStr((int)user.CurrWeaponType, info.heroSkillUsedNum);
+        string useWeapon = FormatTrackStr(user.CurrWeaponType, info.heroSkillUsedNum);
         string skill = "";
         // The bound of 5 must stay in step with the length of info.skillsUsedNum, otherwise
         // indexing throws.
@@ -125,7 +125,7 @@ public class Tracker : MTUnity.MTTracker
             {
                 skill += ",";
             }
-            skill += FormatTrackStr((int)i, info.skillsUsedNum[i]);
+            skill += FormatTrackStr(i, info.skillsUsedNum[i]);
         }
         if (win)
         {

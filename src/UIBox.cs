@@ -27,8 +27,8 @@ public class UIBox : MonoBehaviour {
         if (!_boxes.ContainsKey (t) || _boxes [t] == null) {
             // Transform.Find also finds inactive children, so a box can be hidden when it is first
             // requested.
-            GameObject box = (GameObject)_topUI.transform.Find(typeof(T).ToString()).gameObject;
-            _boxes [t] = (MonoBehaviour)box.GetComponent<T>();
+            GameObject box = _topUI.transform.Find(typeof(T).ToString()).gameObject;
+            _boxes [t] = box.GetComponent<T>();
         }
 
         return _boxes [t] as T;

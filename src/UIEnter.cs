@@ -135,7 +135,7 @@ public class UIEnter : MonoBehaviour
             {
                 return;
             }
-            GameObject o = (GameObject)GameObject.Instantiate(prefabs[level]);
+            GameObject o = GameObject.Instantiate(prefabs[level]);
             o.transform.SetParent(holder, false);
             cache.Add(level, o);
         }

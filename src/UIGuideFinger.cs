@@ -17,7 +17,7 @@ public class UIGuideFinger : MonoBehaviour
         // copies.
         if (_clickAnim == null)
         {
-            _clickAnim = Instantiate(clickAnimPrefab, pos, Quaternion.identity) as GameObject;
+            _clickAnim = Instantiate(clickAnimPrefab, pos, Quaternion.identity);
             _clickAnim.transform.SetParent(transform);
         }
         else

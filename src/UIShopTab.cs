@@ -63,7 +63,7 @@ public class UIShopTab : MonoBehaviour
                 
                 // The item type is used directly as an index into the prefab array, so every type
                 // in config needs a prefab in that slot.
-                GameObject item = Instantiate(itemPerfabs[_shopTab.items[i].type], itemPos, Quaternion.identity) as GameObject;
+                GameObject item = Instantiate(itemPerfabs[_shopTab.items[i].type], itemPos, Quaternion.identity);
                 UIShopItem uiShopItem = item.GetComponent<UIShopItem>();
                 if (uiShopItem != null)
                 {

@@ -34,7 +34,7 @@ public class UISkillManager : MonoBehaviour
         {
             // The prefab array is indexed by the HeroSkillType value, so its order must match the
             // enum.
-            var skillButton = Instantiate(SkillButtonPrefabs[(int)type], Vector3.zero, Quaternion.identity) as GameObject;
+            var skillButton = Instantiate(SkillButtonPrefabs[(int)type], Vector3.zero, Quaternion.identity);
             skillButton.transform.SetParent(skillBasePanel[index].transform, false);
             skillButton.GetComponent<Button>().onClick.AddListener(delegate { ClickSkill(skillButton, index); });
             skillObjects[index] = skillButton;

@@ -136,7 +136,7 @@ public sealed class User
     /// </summary>
     private void UpdateCoin(ulong value)
     {
-        _coin = (ulong)value;
+        _coin = value;
         if (_coin < 0)
         {
             _coin = 0;
@@ -691,7 +691,7 @@ public sealed class User
 
     private void UpdateWeaponPieces(ulong value)
     {
-        _weaponPieces = (ulong)value;
+        _weaponPieces = value;
         if (_weaponPieces < 0)
         {
             _weaponPieces = 0;
