@@ -32,8 +32,7 @@ public class BossActionColossus : BossAction
         _punchNo = 0;
         for (int i = 0; i < TOTAL_PUNCHES; ++i)
         {
-            float time = PUNCH_TIMES[i];
-            Invoke("DoPunch", time);
+            Invoke("DoPunch", PUNCH_TIMES[i]);
         }
         ScheduleCastDone(PUNCH_TIMES[TOTAL_PUNCHES]);
     }

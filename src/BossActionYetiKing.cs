@@ -77,8 +77,7 @@ public class BossActionYetiKing : BossAction
     {
         ArrayList radiatedObjs = BattleController.instance.GetMobsInRadius(transform.position.x, _punchRange);
 
-        float x = transform.position.x;
-        Hero hero = BattleController.instance.GetHeroInRadius(x, _punchRange);
+        Hero hero = BattleController.instance.GetHeroInRadius(transform.position.x, _punchRange);
         if (hero != null)
         {
             // The hero is added to the list of mobs so it is bounced and frozen in the same way.

@@ -52,8 +52,7 @@ public class Helper {
 			number = number / 1000;
 			multiple++;
 		}
-		string numberText = string.Format("{0:0.##}{1}", showNumber, suffix[multiple]);
-		return numberText;
+		return string.Format("{0:0.##}{1}", showNumber, suffix[multiple]);
 	}
 
 	public static double GetUTCTimestamp(DateTime dt) {

@@ -17,8 +17,7 @@ public class MobPool : MonoBehaviour {
 	/// other method.
 	/// </summary>
 	public void Preload(int[] counts) {
-		string parentName = "Pool_" + gameObject.name;
-		containerObject = new GameObject (parentName);
+		containerObject = new GameObject ("Pool_" + gameObject.name);
 
 		Pool = new Queue<GameObject>[prefabs.Length];
 		for (int i = 0; i < Pool.Length; ++i) {

@@ -7,7 +7,6 @@ public class UIBindingLang : MonoBehaviour
     public string key;
     // Use this for initialization
     void Start () {
-	    string text = Config.Get<LangConfig>().Get(key);
-        gameObject.GetComponent<Text>().text = text;
+        gameObject.GetComponent<Text>().text = Config.Get<LangConfig>().Get(key);
     }
 }

@@ -14,8 +14,7 @@ public class UIGuideMask : MonoBehaviour
     /// </summary>
     public void Show(RectTransform rectObject,float scale)
     {
-        Vector3 worldPos = rectObject.position;
-        mask.transform.position = worldPos;
+        mask.transform.position = rectObject.position;
         mask.transform.localScale = new Vector3(rectObject.rect.width * scale / maskSize, rectObject.rect.height * scale / maskSize, 1.0f);
     }
 }

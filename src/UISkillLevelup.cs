@@ -71,7 +71,6 @@ public class UISkillLevelup : MonoBehaviour
             else
             {
                 coinIcon.SetActive(true);
-                SkillLevelInfo info = skInfo.GetLevelInfo(level);
                 // The cost is that of the next level, level + 1.
                 if (user.Coin < levelInfo.cost)
                 {

@@ -369,8 +369,7 @@ public sealed class User
             double passedSeconds = now - _lastFreeCoinsTime;
             // Clamped at zero. Example: adsRegenSeconds 300 and 120.7 s passed gives 300 - 120 =
             // 180.
-            int res = Mathf.Max(config.adsRegenSeconds - (int)passedSeconds, 0);
-            return res;
+            return Mathf.Max(config.adsRegenSeconds - (int)passedSeconds, 0);
         }
     }
 
