@@ -296,9 +296,9 @@ public static class GameScene
         {
             sm.skillBasePanel[i] = Rect("SkillSlot" + i, panel, -360 + i * 240, 0, 200, 200).transform;
         }
-        sm.SkillButtonPrefabs = new GameObject[5];
-        sm.heroSkillShades = new GameObject[5];
-        for (int i = 0; i < 5; i++)
+        sm.SkillButtonPrefabs = new GameObject[(int)HeroSkillType.Count];
+        sm.heroSkillShades = new GameObject[(int)HeroSkillType.Count];
+        for (int i = 0; i < (int)HeroSkillType.Count; i++)
         {
             GameObject b = UiPrefab("Skill" + (HeroSkillType)i + "Button", 200, 200);
             b.AddComponent<Image>();
@@ -322,7 +322,7 @@ public static class GameScene
         gen.UIBattleItemHolder = uiHolder;
         string[] counters = { "CoinCounter", "DiamondCounter", "PieceCounter", "StoneCounter" };
         // Beside the holder, not in it: each battle's Reset clears the holder's children.
-        gen.UIBattleItems = Array(4, i => Img(counters[i], hud, -460, 880 - i * 90, 60, 60).gameObject);
+        gen.UIBattleItems = Array(counters.Length, i => Img(counters[i], hud, -460, 880 - i * 90, 60, 60).gameObject);
 
         Type[] kinds = { typeof(CoinInBattle), typeof(DiamondInBattle), typeof(WeaponPieceInBattle), typeof(ReStoneInBattle), typeof(CoinChestInBattle), typeof(TreasureInBattle) };
         string[] names = { "Coin", "Diamond", "WeaponPiece", "ResurrectionStone", "CoinChest", "TreasureChest" };
@@ -338,7 +338,7 @@ public static class GameScene
             }
             pool.entries[i] = new ObjectPool.ObjectPoolEntry { prefab = p, count = counts[i] };
         }
-        gen.skillItemPrefabs = Array(5, i =>
+        gen.skillItemPrefabs = Array((int)HeroSkillType.Count, i =>
         {
             GameObject p = Item("Skill" + (HeroSkillType)i, typeof(SkillInBattle));
             p.GetComponent<SkillInBattle>().type = (HeroSkillType)i;
@@ -650,7 +650,7 @@ public static class GameScene
             ally.levelupButton = Btn("LevelupButton", a, 180, 0, ally, "OnLevelupClick", null, 160, 120);
             ally.costText = Label("Cost", ally.levelupButton.gameObject, 0, 0);
         }
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < (int)HeroSkillType.Count; i++)
         {
             HeroSkillType type = (HeroSkillType)i;
             GameObject s = Rect(type + "Levelup", content, 270, 450 - i * 160, 520, 150);
@@ -692,7 +692,7 @@ public static class GameScene
         UITop ui = Add<UITop>(top);
         string[] props = { "Coin", "Diamond", "CurrentLife" };
         string[] handlers = { "OnCoin", "OnDiamond", "OnHeart" };
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < props.Length; i++)
         {
             Button b = Btn(props[i] + "Button", top, -360 + i * 330, 0, ui, handlers[i], null, 300, 100);
             Text t = Label(props[i], b.gameObject, 0, 10);
@@ -719,8 +719,8 @@ public static class GameScene
         tabs.currIndex = -1;
         GameObject[] itemPrefabs = ShopItemPrefabs();
         string[] tabNames = { "CoinTab", "DiamondTab", "MaterialTab" };
-        tabs.tabObjects = new GameObject[3];
-        for (int i = 0; i < 3; i++)
+        tabs.tabObjects = new GameObject[tabNames.Length];
+        for (int i = 0; i < tabNames.Length; i++)
         {
             GameObject panel = Rect(tabNames[i] + "Panel", shopObj, 0, -100, 1080, 1400, false);
             GameObject tabObj = Rect(tabNames[i], shopObj, -300 + i * 300, 700, 280, 120);

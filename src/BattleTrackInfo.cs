@@ -19,6 +19,6 @@ public class BattleTrackInfo {
 		stats = null;
 		useStone = 0;
 		heroSkillUsedNum = 0;
-		skillsUsedNum = new int[5];
+		skillsUsedNum = new int[(int)HeroSkillType.Count];
 	}
 }

@@ -74,14 +74,14 @@ public class ShopConfig : Config {
 			}
 			tab.items.Add(item);
 
-			// With several tab-1 rows, the last one wins.
-			if (tabIndex == 1) {
+			// With several diamond-tab rows, the last one wins.
+			if (tabIndex == ShopTabSelector.TAB_DIAMOND) {
 				dimondBaseItem = item;
 			}
 		}
 
-		// Tab 0 must be loaded first; it sets how many columns are read per hero level below.
-		coinTabItemCount = GetShopTabOrInit(0).items.Count;
+		// The coin tab must be loaded first; it sets how many columns are read per hero level below.
+		coinTabItemCount = GetShopTabOrInit(ShopTabSelector.TAB_COIN).items.Count;
 		coinTabItemAwardByHeroLevels = new List<SystemItem>();
 		worksheet = doc.GetWorksheet("商店金币");
 		rowCount = (int)(worksheet.RowCount);

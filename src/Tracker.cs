@@ -117,9 +117,7 @@ public class Tracker : MTUnity.MTTracker
         string useStone = "" + info.useStone;
         string useWeapon = FormatTrackStr(user.CurrWeaponType, info.heroSkillUsedNum);
         string skill = "";
-        // The bound of 5 must stay in step with the length of info.skillsUsedNum, otherwise
-        // indexing throws.
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < (int)HeroSkillType.Count; i++)
         {
             if (i > 0)
             {

@@ -73,7 +73,7 @@ public class UIOpenBox : UIBox ,MTAdManagerRewardListener
                 CostDiamondSourceVia.OpenBox);
 			OnConfirmClick();
 		} else {
-			GameController.ShowShopBox(PaySourceVia.OpenBox, 1);
+			GameController.ShowShopBox(PaySourceVia.OpenBox, ShopTabSelector.TAB_DIAMOND);
 		}
 	}
 	public void OnAdsClick()

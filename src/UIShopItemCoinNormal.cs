@@ -54,10 +54,10 @@ public class UIShopItemCoinNormal : MonoBehaviour
 
     public void OnButtonClicked()
     {
-        // Too few diamonds opens the shop on tab 1 instead of buying.
+        // Too few diamonds opens the shop on the diamond tab instead of buying.
         if((ulong)_user.Diamond < _item.itemInfo.cost)
         {
-            GameController.ShowShopBox(PaySourceVia.BuyCoin, 1);
+            GameController.ShowShopBox(PaySourceVia.BuyCoin, ShopTabSelector.TAB_DIAMOND);
         }
         else
         {

@@ -29,7 +29,7 @@ public class UIShopItemHeartNormal : MonoBehaviour
         User user = User.Instance;
         if ((ulong)user.Diamond < _item.itemInfo.cost)
         {
-            GameController.ShowShopBox(PaySourceVia.BuyHeart, 1);
+            GameController.ShowShopBox(PaySourceVia.BuyHeart, ShopTabSelector.TAB_DIAMOND);
         }
         else
         {

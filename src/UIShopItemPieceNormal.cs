@@ -40,10 +40,10 @@ public class UIShopItemPieceNormal : MonoBehaviour
 
     public void OnButtonClicked()
     {
-        // Too few diamonds opens the shop on tab 1 instead of buying.
+        // Too few diamonds opens the shop on the diamond tab instead of buying.
         if((ulong)_user.Diamond < _item.itemInfo.cost)
         {
-            GameController.ShowShopBox(PaySourceVia.BuyPiece, 1);
+            GameController.ShowShopBox(PaySourceVia.BuyPiece, ShopTabSelector.TAB_DIAMOND);
         }
         else
         {

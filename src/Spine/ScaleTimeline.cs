@@ -24,11 +24,11 @@ public class ScaleTimeline : TranslateTimeline {
 		float prevY = frames[frameIndex - 1];
 		float frameTime = frames[frameIndex];
 		// Example: keys at 0 and 2, time 0.5 gives 1 - (-1.5 / -2) = 0.25.
-		float percent = 1 - (time - frameTime) / (frames[frameIndex - 3] - frameTime);
+		float percent = 1 - (time - frameTime) / (frames[frameIndex + PREV_FRAME_TIME] - frameTime);
 		percent = GetCurvePercent(frameIndex / 3 - 1, percent < 0 ? 0 : (percent > 1 ? 1 : percent));
 
 		// Moves by alpha toward the setup scale times the interpolated factor.
-		bone.scaleX += (bone.data.scaleX * (prevX + (frames[frameIndex + 1] - prevX) * percent) - bone.scaleX) * alpha;
-		bone.scaleY += (bone.data.scaleY * (prevY + (frames[frameIndex + 2] - prevY) * percent) - bone.scaleY) * alpha;
+		bone.scaleX += (bone.data.scaleX * (prevX + (frames[frameIndex + FRAME_X] - prevX) * percent) - bone.scaleX) * alpha;
+		bone.scaleY += (bone.data.scaleY * (prevY + (frames[frameIndex + FRAME_Y] - prevY) * percent) - bone.scaleY) * alpha;
 	}
 }}
