@@ -71,7 +71,7 @@ public class Hero : MonoBehaviour
 		//	Get hero attack info
         var weaponConfig = Config.Get<WeaponConfig>();
         var weaponInfo = weaponConfig.GetWeaponInfo(user.CurrWeaponType);
-        damageData = new DamageData(0, 0, 0, 0); ;
+        damageData = new DamageData(0, 0, 0, 0);
         damageData.AddData(heroConfig.GetLevelInfo(user.HeroLevel).attackData.damage);
         weaponSkillType = HeroSkillType.Undefined;
         float heroSkillCd = 0;
@@ -97,7 +97,7 @@ public class Hero : MonoBehaviour
         var heroConfig = Config.Get<HeroConfig>();
 
         //	Get hero attack info
-        var attackData = new DamageData(0, 0, 0, 0); ;
+        var attackData = new DamageData(0, 0, 0, 0);
         attackData.AddData(heroConfig.GetLevelInfo(user.HeroLevel).attackData.damage);
         var weaponConfig = Config.Get<WeaponConfig>();
         var weaponInfo = weaponConfig.GetWeaponInfo(user.CurrWeaponType);
