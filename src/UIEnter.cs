@@ -107,10 +107,10 @@ public class UIEnter : MonoBehaviour
         Debug.Log("UIEnter OnEnable");
         if (_started)
         {
-            int cl = LevelController.Instance.CurrentLevel;
+            int currentLevel = LevelController.Instance.CurrentLevel;
             // Returns to the level LevelController holds, for example after a battle, without
             // sending it back.
-            SetCurrLevel(cl, false);
+            SetCurrLevel(currentLevel, false);
 
             Tracker.Instance.TrackEnterMap(false);
         }
