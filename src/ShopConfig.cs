@@ -80,7 +80,7 @@ public class ShopConfig : Config {
 			}
 		}
 
-		// The coin tab must be loaded first; it sets how many columns are read per hero level below.
+		// The coin tab loads first; it sets how many columns are read per hero level below.
 		coinTabItemCount = GetShopTabOrInit(ShopTabSelector.TAB_COIN).items.Count;
 		coinTabItemAwardByHeroLevels = new List<SystemItem>();
 		worksheet = doc.GetWorksheet("商店金币");
